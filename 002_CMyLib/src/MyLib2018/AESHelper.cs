@@ -1,0 +1,126 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+
+namespace MyLib2018
+{
+    public class AESHelper
+    {
+        /// <summary>  
+        /// AES加密
+        /// </summary>  
+        /// <param name="str">明文（待加密）</param>  
+        /// <param name="key">密钥</param>  
+        public static string AESEncrypt(string str, string key)
+        {
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+
+            Byte[] toEncryptArray1 = Encoding.UTF8.GetBytes(str);
+
+            RijndaelManaged rm = new RijndaelManaged
+            {
+ 
+                Key = toEncryptArray,
+                Mode = CipherMode.ECB,//必须和解密时一样              
+                Padding = PaddingMode.Zeros,
+            };
+
+            ICryptoTransform cTransform = rm.CreateEncryptor();
+            Byte[] resultArray =cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            return Convert.ToBase64String(resultArray, 0, resultArray.Length);            
+        }
+
+        /// <summary>  
+        /// AES解密  
+        /// </summary>  
+        /// <param name="str">密文（待解密）</param>  
+        /// <param name="key">密钥</param>  
+        public static string AESDecrypt(string str, string key)
+        {
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+
+            Byte[] toEncryptArray1 = Convert.FromBase64String(str);
+
+            RijndaelManaged rm = new RijndaelManaged
+            {
+
+
+                Key = toEncryptArray,
+                Mode = CipherMode.ECB,//必须和加密时一样              
+                Padding = PaddingMode.Zeros,
+            };
+            
+            ICryptoTransform cTransform = rm.CreateDecryptor();
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            return  Encoding.UTF8.GetString(resultArray);
+
+
+
+        }
+
+        public static byte[] AESEncrypt2(string str, string key)
+        {
+
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+
+            Byte[] toEncryptArray1 = Encoding.UTF8.GetBytes(str);
+
+            RijndaelManaged rm = new RijndaelManaged
+            {
+
+                Key = toEncryptArray,
+                Mode = CipherMode.ECB,//必须和解密时一样              
+                Padding = PaddingMode.Zeros,
+            };
+
+            ICryptoTransform cTransform = rm.CreateEncryptor();
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            return cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+        }
+
+        public static byte[] AESEncrypt2(byte[] bytes, string key)
+        {
+
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+
+            Byte[] toEncryptArray1 = bytes;
+
+            RijndaelManaged rm = new RijndaelManaged
+            {
+
+                Key = toEncryptArray,
+                Mode = CipherMode.ECB,//必须和解密时一样              
+                Padding = PaddingMode.Zeros,
+            };
+
+            ICryptoTransform cTransform = rm.CreateEncryptor();
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            return cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+        }
+
+        public static string AESDecrypt2(byte[] encryptArr, string key)
+        {
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+
+            Byte[] toEncryptArray1 = new byte[encryptArr.Length];
+            Array.Copy(encryptArr, toEncryptArray1, encryptArr.Length);
+
+            RijndaelManaged rm = new RijndaelManaged
+            {
+
+
+                Key = toEncryptArray,
+                Mode = CipherMode.ECB,//必须和加密时一样              
+                Padding = PaddingMode.Zeros,
+            };
+
+            ICryptoTransform cTransform = rm.CreateDecryptor();
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            return Encoding.UTF8.GetString(resultArray);
+
+
+
+        }
+
+    }
+}

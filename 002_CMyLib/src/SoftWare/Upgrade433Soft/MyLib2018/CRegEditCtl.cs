@@ -1,0 +1,253 @@
+using System;
+using Microsoft.Win32;
+using System.Windows.Forms;
+
+namespace MyLib2018
+{
+    public class CRegEditCtl
+    { 
+ 
+        private string keyName = "NRConfigSoft";
+        private string regListPath = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion";
+        private string folderName = "Run";
+        private string valueName = @"D:\BradaTra\NRBackground\NRBackgroundSoft.exe";
+
+    	public CRegEditCtl()
+    	{ 
+             
+        }
+
+
+        /// <summary>
+        /// 服务器路径写入功能
+        /// </summary>
+        /// <param name="valName">路径值</param>
+        public CRegEditCtl(string valName)
+        {
+            string dbPath = GetDBPath(keyName);
+            if (dbPath != null && dbPath != "")
+            {
+            }
+            else
+            {
+                CreateKey(keyName);
+                WriteRegedit(keyName, keyName, valName);
+            }
+
+        }
+
+        /// <summary>
+        /// 加入开机启动文件
+        /// </summary>
+        /// <param name="keyName">名</param>
+        /// <param name="valueName">路径值</param>
+        public CRegEditCtl(string keyName, string valueName)
+    	{
+            this.keyName = keyName;
+            this.valueName = valueName;
+
+            WriteRegList(this.keyName, this.valueName);
+        }
+
+        public CRegEditCtl(string keyName, string regListPath, string folderName, string valueName)
+        {
+            this.keyName = keyName;
+            this.regListPath = regListPath;
+            this.folderName = folderName;
+            this.valueName = valueName;
+
+            WriteRegList(this.keyName, this.valueName);
+        }
+
+
+        #region"路径"
+
+        //注册表中获取指定键的值 
+        public string GetDBPath(string keyName)
+        {
+            //需要操作的目录名
+            string valCtl = "";
+
+            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey threeProject3 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            try
+            {
+                valCtl = threeProject3.GetValue(keyName).ToString();
+            }
+            catch
+            {
+
+            }
+
+            return valCtl;
+
+        }
+
+        //注册表中创建键 
+        public void CreateKey(string keyName)
+        {
+            //需要操作目录名，如果不存在会创建
+            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey threeProject2 = localMachine.CreateSubKey(@"SOFTWARE\" + keyName);
+
+        }
+        /// <summary>
+        /// 向已有的路径与指定的键写入值
+        /// </summary>
+        /// <param name="keyName">键名</param>
+        /// <param name="name">键值</param>
+        /// <param name="tovalue">键对应的值</param>
+        public void WriteRegedit(string keyName, string name, string tovalue)
+        {
+
+            //需要操作的目录名
+            RegistryKey localMachine = Registry.CurrentUser;
+            //打开已有目录
+            RegistryKey threeProject2 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            threeProject2.SetValue(name, tovalue);
+        }
+        /// <summary>
+        /// 读取指定键的值
+        /// </summary>
+        /// <param name="keyName">键</param>
+        /// <param name="name">值名</param>
+        /// <returns></returns>
+        public object ReadRegedit(string keyName, string name)
+        {
+            //需要操作的目录名
+            RegistryKey localMachine = Registry.CurrentUser;
+            //打开已有目录
+            RegistryKey threeProject3 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            if (threeProject3 == null)
+                return null;
+            else
+                return threeProject3.GetValue(name);
+        }
+
+        /// <summary>
+        /// 删除系统键
+        /// </summary>
+        /// <param name="keyName"></param>
+        public void DeleteKey(string keyName)
+        {
+            //需要操作的目录名
+            RegistryKey localMachine = Registry.CurrentUser;
+
+            try
+            {
+                localMachine.DeleteSubKey(@"SOFTWARE\" + keyName);
+            }
+            catch { }
+
+        }
+
+        #endregion
+
+        #region"开机"
+        public bool WriteRegList(string regKey, string regValue)  //写入当前路径于开机自启
+        {
+            if (GetRegistData(regKey) == "")          //如果查询到没有键值就写进去
+            {
+                WTRegedit(regKey, regValue);
+                if (GetRegistData(regKey) == "")     //如果无法写入
+                {
+                    return false;
+                }
+                else //如果写入成功
+                {
+                    return true;
+                }
+            }
+            else //如果查询到键值
+            {
+                return true;
+            }
+        }
+
+
+        //写进注册表
+        public void WTRegedit(string name, string tovalue)
+        {
+            //需要操作的目录名，如果不存在会创建
+            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
+            
+            RegistryKey run = threeProject1.CreateSubKey(folderName);
+            run.SetValue(name, tovalue);
+        }
+
+
+        //获取指定键对应的值
+        public string GetRegistData(string name)
+        {
+            //需要操作的目录名
+            string valCtl = "";
+            RegistryKey localMachine = Registry.CurrentUser;
+
+            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
+            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+            try
+            {
+                valCtl = run.GetValue(name).ToString();
+            }
+            catch
+            {
+
+            }
+            return valCtl;
+        }
+
+        //删除指定开机项
+        public void DeleteRegist(string name)
+        {
+            string[] subkeyNames;
+            //需要操作的目录名
+            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
+            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+            
+            subkeyNames = run.GetValueNames();
+
+            foreach (string subKey in subkeyNames)
+            {
+                if (subKey == name)
+                    run.DeleteValue(name, false);
+            }
+        }
+
+
+        /// <summary>
+        /// 判断开机项是否存在
+        /// </summary>
+        /// <param name="name"></param>
+        /// <returns></returns>
+        public bool IsRegeditExit(string name)
+        {
+            bool _exit = false;
+            string[] subkeyNames;
+
+            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
+            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+
+
+            subkeyNames = run.GetValueNames();//取得该项下所有值名的数组
+
+            Console.WriteLine("读出的数组长度：" + subkeyNames.Length);
+
+            foreach (string keyName in subkeyNames)           //遍历整个数组
+            {
+                Console.WriteLine("在判断函数里打印读到的键值:" + keyName);
+                if (keyName == name)
+                {
+                    _exit = true;
+                    return _exit;
+                }
+            }
+            return _exit;
+        }
+
+        #endregion
+
+    }
+}

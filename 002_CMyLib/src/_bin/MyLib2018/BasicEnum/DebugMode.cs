@@ -1,0 +1,9 @@
+namespace MyLib2018.BasicEnum
+{
+    public enum DebugMode
+    {
+        TCP_Server,
+        TCP_Client,
+        UDP
+    }
+}
