@@ -7,7 +7,7 @@ using System.Threading;
 using System.Management;
 
 using MyLib2018.BasicClass;
-using static MyLib2018.BasicEnum;
+using MyLib2018.BasicEnum;
 using System.Diagnostics;
 
 namespace MyLib2018

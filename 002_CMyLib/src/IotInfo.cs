@@ -1,0 +1,6 @@
+namespace MyLib2018
+{
+    public class IotInfo
+    {
+    }
+}
