@@ -19,6 +19,8 @@ namespace MyLib2018.ExcelTable
             csvCtl.TitleProssces = new CsvCtl<RelayBody>.StringProssces(TitleProssces);
             csvCtl.String2TClass = new CsvCtl<RelayBody>.String2T(String2TClass);
             csvCtl.TClass2String = new CsvCtl<RelayBody>.T2String(TClass2String);
+            if (!File.Exists("./configdata/configdata.csv"))
+                csvCtl.WriteFile();
             try
             {
                 csvCtl.ReadFile();
