@@ -245,7 +245,7 @@ namespace MyLib2018
                 // 先尝试解密，解密结果不是有效帧时按明文处理
                 try
                 {
-                    strBuf = AESHelper.AESDecrypt2(udpRecData.RecBuf, aesKey);
+                    strBuf = AESHelper.AESDecrypt2(udpRecData.RecBuf, aesKey).TrimEnd('\0');
                     if (!(strBuf.Contains("\r\n") && strBuf.Contains(">,")) || !strBuf.Contains("<"))
                     {
                         strBuf = MyConvert.ByteArrayToString(udpRecData.RecBuf);

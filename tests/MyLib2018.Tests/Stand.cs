@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
+using ModuleStandIn;
+using Xunit;
+
+namespace MyLib2018.Tests
+{
+    // 测试用的公共部分：模块替身、回环网卡、窗体式的参数表
+    static class Stand
+    {
+        public static Module StartModule(string ip, Action<Module> edit = null)
+        {
+            var module = new Module(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module.txt"));
+            edit?.Invoke(module);
+            module.StartUdp(ip, 5000);
+            return module;
+        }
+
+        // 回环网卡：没有硬件地址，用库自己的全零默认值
+        public static NetCardInfo LoopbackCard()
+        {
+            NetworkInterface lo = NetworkInterface.GetAllNetworkInterfaces().First(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback);
+            var card = new NetCardInfo();
+            card.adapter.Id = lo.Id;
+            card.adapter.Name = lo.Name;
+            card.adapter.Description = lo.Description;
+            card.adapter.GetPhysicalAddress = "000000000000";
+            card.IPv4List.Add("127.0.0.1");
+            return card;
+        }
+
+        public static void Until(Func<bool> done, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+                Thread.Sleep(20);
+            Assert.True(done(), "timed out");
+        }
+    }
+
+    // 窗体上的参数控件：带值调用时显示该值，不带值调用时返回控件里的值
+    class Form
+    {
+        public ConcurrentDictionary<string, string> Values = new ConcurrentDictionary<string, string>();
+        public ConcurrentQueue<string> Shown = new ConcurrentQueue<string>();
+        public List<string> Read = new List<string>();
+
+        public string SetGet(string name, string val)
+        {
+            if (val != null)
+            {
+                Values[name] = val;
+                lock (Read) Read.Add(name);
+            }
+            string v;
+            return Values.TryGetValue(name, out v) ? v : null;
+        }
+
+        public void Show(string text)
+        {
+            Shown.Enqueue(text);
+        }
+
+        // 把 "名称=字段" 表里的每个 SetGet 字段接到本窗体
+        public void Bind(Type type, Type delegateType, string map)
+        {
+            foreach (string pair in map.Split(' '))
+            {
+                string[] nf = pair.Split('=');
+                Func<string, string> f = val => SetGet(nf[0], val);
+                type.GetField(nf[1]).SetValue(null, Delegate.CreateDelegate(delegateType, f.Target, f.Method));
+            }
+        }
+    }
+}
