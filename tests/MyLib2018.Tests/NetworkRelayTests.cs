@@ -84,10 +84,9 @@ namespace MyLib2018.Tests
             NetworkRelay.SendGetCmd(module.Mac, ip, "AT+DHCP=?\r\n", enExeStatus.GETDHCPASK, NetworkRelay.aesEN);
             Stand.Until(() => form.Shown.Contains("读取配置参数完成！"));
             // 每个值按读取链的顺序只收到一次，到 WGPARAM 为止
-            string[] chain = Settings.Split(' ').Select(p => p.Split('=')[0]).Take(29).ToArray();
+            string[] chain = Form.Names(Settings).Take(29).ToArray();
             Assert.Equal(chain, form.Read);
-            foreach (string name in chain)
-                Assert.Equal(name + "=" + module.Values[name], name + "=" + form.Values[name]);
+            form.Matches(module, chain);
         }
 
         // J3
@@ -119,14 +118,13 @@ namespace MyLib2018.Tests
                 form.Values["PORT"] = "5001";
                 form.Values["TIME"] = "2026-12-10 09:00:00";
                 form.Values["DIP"] = "192.168.1.11";
-                var written = form.Values.ToDictionary(kv => kv.Key, kv => kv.Value);
+                Form written = form.Copy();
 
                 NetworkRelay.ShowState2Windows(EState.CfgWriteing);
                 NetworkRelay.StartWriteTimeOutCheckThread();
                 NetworkRelay.SendSetCmd(module.Mac, "127.0.0.1", enExeStatus.SETDHCPASK, "DHCP", NetworkRelay.SetGetDHCP, NetworkRelay.aesEN);
                 Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Shown.Contains("AT+WGPARAM=?\r\n"));
-                foreach (var kv in written)
-                    Assert.Equal(kv.Key + "=" + kv.Value, kv.Key + "=" + module.Values[kv.Key]);
+                written.Matches(module, module.Values.Keys.ToList());
                 Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
             }
         }

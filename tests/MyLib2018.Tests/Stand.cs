@@ -66,6 +66,23 @@ namespace MyLib2018.Tests
             Shown.Enqueue(text);
         }
 
+        // 模块替身里的这些值已到窗体（或窗体的值已写进模块）
+        public void Matches(Module module, IEnumerable<string> names)
+        {
+            foreach (string name in names)
+                Assert.Equal(name + "=" + module.Values[name], name + "=" + Values[name]);
+        }
+
+        public Form Copy()
+        {
+            return new Form { Values = new ConcurrentDictionary<string, string>(Values) };
+        }
+
+        public static string[] Names(string map)
+        {
+            return map.Split(' ').Select(p => p.Split('=')[0]).ToArray();
+        }
+
         // 把 "名称=字段" 表里的每个 SetGet 字段接到本窗体
         public void Bind(Type type, Type delegateType, string map)
         {
