@@ -42,6 +42,7 @@ namespace MyLib2018
 
         public SerialPortComm(string portName, int portBaud)
         {
+            SetSerialPortParam(portName, portBaud);
         }
 
         //析构

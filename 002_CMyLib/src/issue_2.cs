@@ -107,6 +107,7 @@ namespace MyLib2018
             lock (sendLock)
             {
                 sp.Write(msg);
+                SendCount += sp.Encoding.GetByteCount(msg);
             }
             return true;
         }
@@ -119,6 +120,7 @@ namespace MyLib2018
             lock (sendLock)
             {
                 sp.Write(bytes, 0, bytes.Length);
+                SendCount += bytes.Length;
             }
             return true;
         }
@@ -192,6 +194,7 @@ namespace MyLib2018
                 {
                 }
 
+                 ReceiveCount += buf.Length;
                  ReceiveMsgShow(buf);
             }
         }

@@ -2,6 +2,7 @@
 // 它只按 MyLib2018 的调用方发送和解析的方式应答 AT 协议，让库的代码在本机上跑起来：
 // UDP（默认 127.0.0.1:5000）帧 "<MAC>,<主机MAC>,命令\r\n"，应答 "<本机MAC>,<主机MAC>,应答\r\n"；
 // "BradaTra"+AES-ECB(零填充) 的加密帧按 AESKEY 设置应答加密帧；AT+PROST / AT+PRO= 收集升级镜像。
+// 串口（--serial）上同样应答 AT 指令，应答一行、只以 CR 结束（SerialPortComm.DataProcessing 这样拆分）。
 // 设置值表的初值来自旁边的文本文件（一行一个：名称=值）。
 using System;
 using System.Collections.Generic;
@@ -9,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.IO.Ports;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -25,6 +27,7 @@ namespace ModuleStandIn
 
         private UdpClient udp = null;
         private Thread udpThread = null;
+        private SerialPort serial = null;
         private int lastFramesLeft = -1;
 
         public Module(string valuesFile)
@@ -50,10 +53,44 @@ namespace ModuleStandIn
             udpThread.Start();
         }
 
+        public void StartSerial(string portName)
+        {
+            serial = new SerialPort(portName, 115200) { NewLine = "\r\n", ReadTimeout = 500 };
+            serial.Open();
+            Thread serialThread = new Thread(SerialThread);
+            serialThread.IsBackground = true;
+            serialThread.Start();
+        }
+
         public void Dispose()
         {
             if (udp != null)
                 udp.Close();
+            if (serial != null)
+                serial.Close();
+        }
+
+        private void SerialThread()
+        {
+            while (true)
+            {
+                string cmd;
+                try
+                {
+                    cmd = serial.ReadLine();
+                }
+                catch (TimeoutException)
+                {
+                    continue;
+                }
+                catch
+                {
+                    return;
+                }
+                string reply = Command(cmd.TrimEnd('\r'));
+                Console.WriteLine(cmd + " -> " + reply);
+                serial.Write(reply + "\r");
+            }
         }
 
         private void UdpThread()
@@ -174,19 +211,23 @@ namespace ModuleStandIn
         }
 
         // mono ModuleStandIn.exe [--ip 127.0.0.1] [--port 5000] [--values module.txt] [--key 0000000000000000] [--image upgrade.bin]
+        // mono ModuleStandIn.exe --serial /dev/pts/N [--values module.txt]
         public static void Main(string[] args)
         {
             Dictionary<string, string> opt = new Dictionary<string, string>
             {
                 { "--ip", "127.0.0.1" }, { "--port", "5000" },
                 { "--values", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "module.txt") },
-                { "--key", "0000000000000000" }, { "--image", null }
+                { "--key", "0000000000000000" }, { "--image", null }, { "--serial", null }
             };
             for (int i = 0; i + 1 < args.Length; i += 2)
                 opt[args[i]] = args[i + 1];
             Module module = new Module(opt["--values"]) { Key = opt["--key"], ImagePath = opt["--image"] };
-            module.StartUdp(opt["--ip"], Convert.ToInt32(opt["--port"]));
-            Console.WriteLine("模块替身 " + module.Mac + " 在 UDP " + opt["--ip"] + ":" + opt["--port"] + "，Ctrl+C 结束");
+            if (opt["--serial"] != null)
+                module.StartSerial(opt["--serial"]);
+            else
+                module.StartUdp(opt["--ip"], Convert.ToInt32(opt["--port"]));
+            Console.WriteLine("模块替身 " + module.Mac + " 在 " + (opt["--serial"] ?? "UDP " + opt["--ip"] + ":" + opt["--port"]) + "，Ctrl+C 结束");
             Thread.Sleep(Timeout.Infinite);
         }
     }
