@@ -27,6 +27,7 @@ namespace MyLib2018.DebugAssistant
         /// <param name="port">端口号</param>
         public TcpClient(string ip, int port)
         {
+            RunFlag = true;
             ConnectServer(ip, port);
         }
 
@@ -86,6 +87,8 @@ namespace MyLib2018.DebugAssistant
                     // 数据正常时  
                     byte[] buf = new byte[m_recSize];
                     Array.Copy(recBuf, buf, m_recSize);
+                    ReceiveCount += m_recSize;
+                    ShowReceiveCount?.Invoke(ReceiveCount);
                     string[] strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
                     IpPortMsgShow(strIpAndPort[0], Convert.ToInt32(strIpAndPort[1]), buf);
                 }
@@ -122,6 +125,8 @@ namespace MyLib2018.DebugAssistant
             if (ClientSocket == null)
                 return;
             ClientSocket.Send(buffer, 0, buffer.Length, SocketFlags.None);
+            SendCount += buffer.Length;
+            ShowSendCount?.Invoke(SendCount);
         }
 
     }

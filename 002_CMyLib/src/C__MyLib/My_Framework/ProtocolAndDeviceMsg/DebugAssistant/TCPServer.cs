@@ -45,6 +45,7 @@ namespace MyLib2018.DebugAssistant
         /// <param name="CommSocket">服务器Socket</param>
         public TcpServer(int port, Socket CommSocket)
         {
+            RunFlag = true;
             IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Any, port);
             CommSocket = new Socket(ipEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
             CommSocket.NoDelay = true;
@@ -221,6 +222,8 @@ namespace MyLib2018.DebugAssistant
                     // 数据正常时
                     byte[] buf = new byte[m_recSize];
                     Array.Copy(recBuf, buf, m_recSize);
+                    ReceiveCount += m_recSize;
+                    ShowReceiveCount?.Invoke(ReceiveCount);
                     IpPortMsgShow(strIpAndPort[0], Convert.ToInt32(strIpAndPort[1]), buf);
                 }
                 catch { }
@@ -238,6 +241,8 @@ namespace MyLib2018.DebugAssistant
             if (!dicClient.ContainsKey(ip))
                 return;
             dicClient[ip].Send(sendBuf, 0, sendBuf.Length, SocketFlags.None);
+            SendCount += sendBuf.Length;
+            ShowSendCount?.Invoke(SendCount);
         }
 
         public void Distroy()

@@ -20,10 +20,10 @@ namespace MyLib2018.DebugAssistant
         public Udp(string ip, int port)
         {
             UdpSocket = new UdpClient(new IPEndPoint(IPAddress.Any, port)); 
+            RunFlag = true;
             ReceiveThread = new Thread(Receive);
             ReceiveThread.IsBackground = true;
             ReceiveThread.Start(UdpSocket);
-            RunFlag = true;
         }
 
         /// <summary>
@@ -74,6 +74,8 @@ namespace MyLib2018.DebugAssistant
                 return;
             IPEndPoint p = new IPEndPoint(IPAddress.Parse(ip), port);
             UdpSocket.Send(buffer, buffer.Length, p);         
+            SendCount += buffer.Length;
+            ShowSendCount?.Invoke(SendCount);
         }
 
         /// <summary>
@@ -89,6 +91,8 @@ namespace MyLib2018.DebugAssistant
                 {
                     IPEndPoint endPoint = new IPEndPoint(IPAddress.Any, 0);
                     byte[] recBuf = udpClient.Receive(ref endPoint);
+                    ReceiveCount += recBuf.Length;
+                    ShowReceiveCount?.Invoke(ReceiveCount);
                     IpPortMsgShow(endPoint.Address.ToString(), endPoint.Port, recBuf);
                 }
                 catch { }
