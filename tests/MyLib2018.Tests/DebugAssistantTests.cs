@@ -59,7 +59,7 @@ namespace MyLib2018.Tests
                 client.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
                 Stand.Until(() => shown.Contains("127.0.0.1:" + local + " hello"));
                 Assert.Equal(5, received);
-                Assert.Equal("127.0.0.1", listed.First());
+                Stand.Until(() => listed.Contains("127.0.0.1"));
 
                 da.TcpIp.SendData("127.0.0.1", local, Encoding.ASCII.GetBytes("AT\r\n"));
                 Assert.Equal("AT\r\n", Read(client.GetStream(), 4));

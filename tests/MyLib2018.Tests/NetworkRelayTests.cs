@@ -123,7 +123,7 @@ namespace MyLib2018.Tests
                 NetworkRelay.ShowState2Windows(EState.CfgWriteing);
                 NetworkRelay.StartWriteTimeOutCheckThread();
                 NetworkRelay.SendSetCmd(module.Mac, "127.0.0.1", enExeStatus.SETDHCPASK, "DHCP", NetworkRelay.SetGetDHCP, NetworkRelay.aesEN);
-                Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Shown.Contains("AT+WGPARAM=?\r\n"));
+                Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("WGPARAM"));   // 写完后重新读到 WGPARAM
                 written.Matches(module, module.Values.Keys.ToList());
                 Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
             }

@@ -42,9 +42,9 @@ namespace MyLib2018.Tests
                 Stand.Until(() => form.Read.Count == 14);   // 写完后重新读一遍
                 written.Matches(module, Form.Names(Settings));
 
-                CNetMomitor.ManualSendAtCmd("AT+NAME=?\r\n");
-                Stand.Until(() => form.Shown.Any(s => s.Contains("+NAME:监控一号")));
-                Assert.Contains("AT+NAME=?\r\n", form.Shown);
+                CNetMomitor.ManualSendAtCmd("AT+PINGSTAT=?\r\n");
+                Stand.Until(() => form.Shown.Any(s => s.Contains("+PINGSTAT:2")));
+                Assert.Contains("AT+PINGSTAT=?\r\n", form.Shown);
             }
         }
     }
@@ -86,11 +86,11 @@ namespace MyLib2018.Tests
                 form.Values["TIME"] = "2026-12-10 10:00:00";
                 Form written = form.Copy();
                 CNetMomitor2.SendSetCmd(dev.MAC, dev.IP, enExeStatus.SETDHCPASK, "DHCP", CNetMomitor2.SetGetDHCP);
-                Stand.Until(() => form.Shown.Contains("参数写入完成！"));
+                Stand.Until(() => form.Shown.Contains("参数写入完成！") && form.Read.Count == 24);   // 重新读到 PINGSTAT 为止
                 written.Matches(module, Chain.Except(new[] { "PINGSTAT" }));
 
-                CNetMomitor2.ManualSendAtCmd("AT+PINGIP3=?\r\n");
-                Stand.Until(() => form.Shown.Any(s => s.Contains("+PINGIP3:10.0.0.3")));
+                CNetMomitor2.ManualSendAtCmd("AT+POWRSTSET=?\r\n");
+                Stand.Until(() => form.Shown.Any(s => s.Contains("+POWRSTSET:1")));
             }
         }
     }
@@ -135,8 +135,8 @@ namespace MyLib2018.Tests
                 Stand.Until(() => form.Read.Count == 24 + 23);   // 写完后从 GATEWAY 起重新读
                 written.Matches(module, Form.Names(Settings));
 
-                CTCP232.ManualSendAtCmd("AT+PACKLEN=?\r\n");
-                Stand.Until(() => form.Shown.Any(s => s.Contains("+PACKLEN:1024")));
+                CTCP232.ManualSendAtCmd("AT+LINKSTAT=?\r\n");
+                Stand.Until(() => form.Shown.Any(s => s.Contains("+LINKSTAT:1")));
             }
         }
     }
