@@ -81,8 +81,7 @@ namespace MyLib2018
                         if (upgradeBin.ReSendNum < 120)
                         {
                             upgradeBin.ReSendNum++;
-                            if (upgradeBin.ReSendNum == 1)
-                                upgradeBin.FrameNum++;
+                            upgradeBin.FrameNum++;
                             SendUpdateData();
                             continue;
                         }

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using MyLib2018.DebugAssistant;
 using Xunit;
 
@@ -66,8 +68,18 @@ namespace MyLib2018.Tests
                 Assert.Equal(4, sent);
             }
             Stand.Until(() => listed.Contains("-127.0.0.1"));
+            using (var first = new System.Net.Sockets.TcpClient("127.0.0.1", port))
+            using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", port))   // 同一地址重连：替换上一个
+                Stand.Until(() => listed.Count(s => s == "127.0.0.1") == 3);
 
+            var errors = new ConcurrentQueue<object>();
+            UnhandledExceptionEventHandler onError = (o, e) => errors.Enqueue(e.ExceptionObject);
+            AppDomain.CurrentDomain.UnhandledException += onError;
+            Thread accept = server.AcceptThread;
             da.Stop(0);
+            accept.Join(5000);
+            AppDomain.CurrentDomain.UnhandledException -= onError;
+            Assert.Empty(errors);   // 关闭时 Accept 的异常不出线程
             var again = new TcpListener(IPAddress.Any, port);
             again.Start();
             again.Stop();

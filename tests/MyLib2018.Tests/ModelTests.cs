@@ -50,6 +50,7 @@ namespace MyLib2018.Tests
         public void SerialPortRecvBuffer_ReturnsTheBytesUpToTheFlagAcrossTheEndOfTheRing()
         {
             var ring = new SerialPortRecvBuffer();
+            Assert.Null(ring.GetBuffersByFlag(0x0D));   // 空缓冲区
             ring.FillBuffers(new byte[] { 0x41, 0x42, 0x0D, 0x43 });
             Assert.Equal(new byte[] { 0x41, 0x42, 0x0D }, ring.GetBuffersByFlag(0x0D));
             ring.FillBuffers(Enumerable.Repeat((byte)0x30, 65529).Concat(new byte[] { 0x0D }).ToArray());
@@ -59,6 +60,9 @@ namespace MyLib2018.Tests
             // 跨越缓冲区末尾
             ring.FillBuffers(new byte[] { 1, 2, 3, 4, 5, 6, 0x0D, 7 });
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 0x0D }, ring.GetBuffersByFlag(0x0D));
+            Assert.Null(ring.GetBuffersByFlag(0x0D));   // 还没有标志：丢掉未完的7
+            ring.FillBuffers(new byte[] { 0x52, 0x4F, 0x52, 0x0D });
+            Assert.Equal(new byte[] { 0x52, 0x4F, 0x52, 0x0D }, ring.GetBuffersByFlag(0x0D));
         }
 
         [Fact]

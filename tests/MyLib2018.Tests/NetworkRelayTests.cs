@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using MyLib2018.BasicClass;
 using MyLib2018.BasicEnum;
 using ModuleStandIn;
@@ -171,6 +173,37 @@ namespace MyLib2018.Tests
             NetworkRelay.exeStatus = enExeStatus.ReadVersion;
             NetworkRelay.ProssData("48:D2:24:02:76:BB", "127.0.0.9", "<48:D2:24:02:76:BB>,<00:00:00:00:00:00>,+VER:V2.3.1\r\n");
             Stand.Until(() => form.Shown.Contains("升级异常，请重新升级！"), 10);
+            File.Delete(bin);
+        }
+
+        [Fact]
+        public void Upgrade_ResendsTheSameFrameWhileTheModuleIsSilent()
+        {
+            string bin = Path.GetTempFileName();
+            File.WriteAllBytes(bin, Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
+            UdpClient silent = null;
+            using (Module module = Stand.StartModule("127.0.0.1"))
+            {
+                Find(module, "127.0.0.1");
+                NetworkRelay.upgradeBin = new Upgrade(bin);
+                // 第4帧发出后模块不再应答：它的地址上只收不答
+                NetworkRelay.ShowProgress = n =>
+                {
+                    if (n != 4 || silent != null)
+                        return;
+                    NetworkRelay.upgradeTimeOut.Interval = 1;
+                    module.Dispose();
+                    silent = new UdpClient(new IPEndPoint(IPAddress.Loopback, 5000));
+                };
+                NetworkRelay.SendGetCmd(module.Mac, "127.0.0.1", "AT+VER=?\r\n", enExeStatus.ReadVersion, false);
+                Stand.Until(() => silent != null, 30);
+            }
+            silent.Client.ReceiveTimeout = 10000;
+            IPEndPoint from = null;
+            byte[][] frames = Enumerable.Range(0, 3).Select(i => silent.Receive(ref from)).ToArray();
+            NetworkRelay.SetUpgradeEndFlag(true);
+            silent.Close();
+            Assert.Equal(frames[1], frames[2]);   // 两次重发是同一帧
             File.Delete(bin);
         }
 

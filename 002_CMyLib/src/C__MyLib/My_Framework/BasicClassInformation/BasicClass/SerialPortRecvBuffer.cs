@@ -26,7 +26,7 @@ namespace MyLib2018.BasicClass
             int validInIndex = GetValidIndex();
             int index = 0;
             int rIndex = 0;
-            for (rIndex = readIndex; rIndex < validInIndex; rIndex++)
+            for (rIndex = readIndex; rIndex <= validInIndex; rIndex++)
             {
                 index = rIndex % bufferMaxNum;
                 if (buffer[index] == flag)
@@ -75,7 +75,7 @@ namespace MyLib2018.BasicClass
         public int GetValidIndex()
         {
             if (WriteIndexEqualReadIndex())
-                return 0;
+                return writeIndex;
             if (readIndex < writeIndex)
                 return writeIndex;
             else

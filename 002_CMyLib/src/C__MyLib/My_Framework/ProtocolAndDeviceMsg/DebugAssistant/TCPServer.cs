@@ -181,7 +181,8 @@ namespace MyLib2018.DebugAssistant
             TcpServerRun = true;
             while (TcpServerRun)
             {
-                Socket client = server.Accept();
+                Socket client = null;
+                try { client = server.Accept(); } catch { }
                 if (client == null)
                 {
                     continue;
