@@ -151,7 +151,7 @@ namespace ModuleStandIn
             return Encoding.Default.GetBytes("<" + Mac + ">," + host + "," + reply + "\r\n");
         }
 
-        // AT 指令：AT / AT+PROST / AT+名称=? / AT+名称=值
+        // AT 指令：AT / AT+PROST / AT+名称=? / AT+名称=参数? / AT+KPPARAM0=? / AT+名称=值
         public string Command(string cmd)
         {
             lock (Values)
@@ -163,6 +163,9 @@ namespace ModuleStandIn
                     Boot = true;
                     return "OK";
                 }
+                // 组网的各通道参数：每个 KPPARAMn 一行
+                if (cmd == "AT+KPPARAM0=?")
+                    return string.Join("\r\n", Values.Keys.Where(k => k.StartsWith("KPPARAM")).Select(k => "+" + k + ":" + Values[k]));
                 int eq = cmd.IndexOf('=');
                 if (!cmd.StartsWith("AT+") || eq < 0)
                     return "ERROR";
@@ -170,7 +173,7 @@ namespace ModuleStandIn
                 string val = cmd.Substring(eq + 1);
                 if (!Values.ContainsKey(name))
                     return "ERROR";
-                if (val == "?")
+                if (val.EndsWith("?"))
                     return "+" + name + ":" + (name == "VER" && Boot ? "BOOT" : Values[name]);
                 Values[name] = val;
                 return "OK";

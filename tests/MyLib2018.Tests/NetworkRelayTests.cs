@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -239,6 +240,28 @@ namespace MyLib2018.Tests
             using (Module module = Stand.StartModule("127.0.0.1"))
             {
                 Find(module, "127.0.0.1");
+                // 定时参数：16个通道逐个读，再读第二组
+                form.Bind(typeof(NetworkRelay), typeof(NetworkRelay.SetGetDelegate), "TIMESW=SetGetTimeSw TIMESW2=SetGetTimeSw2 HOSTMOD=SetGetHostMod SLAVEMOD=SetGetSlaveMod");
+                NetworkRelay.readAllTimeSwFlag = 3;
+                NetworkRelay.timeSwCh = 1;
+                NetworkRelay.eState = EState.TimeReading;
+                NetworkRelay.SendGetCmd(module.Mac, "127.0.0.1", "AT+TIMESW=1,1?\r\n", enExeStatus.GETTIMESWASK, false);
+                Stand.Until(() => form.Shown.Contains("读取定时参数完成！"));
+                Assert.Equal(16, form.Read.Count(n => n == "TIMESW"));
+                Assert.Equal(new[] { module.Values["TIMESW"], module.Values["TIMESW"] }, new[] { form.Values["TIMESW"], form.Values["TIMESW2"] });
+
+                // 组网参数：WID、主机模式、从机模式，再一次收到每个输出通道的 KPPARAMn
+                form.Bind(typeof(NetworkRelay), typeof(NetworkRelay.SetGetDelegate), "WID=SetGetNwWid");
+                var kp = new List<string>();
+                NetworkRelay.SetGetRespChParam = v => { kp.Add(NetworkRelay.respChParamReadIndex + "=" + v); return v; };
+                NetworkRelay.EnableRespControl = flag => { };
+                lock (form.Read) form.Read.Clear();
+                NetworkRelay.SendGetCmd(module.Mac, "127.0.0.1", "AT+WID=?\r\n", enExeStatus.GETNWWID, false);
+                Stand.Until(() => form.Shown.Contains("读取组网控制参数完成！"));
+                Assert.Equal(new[] { "WID", "HOSTMOD", "SLAVEMOD" }, form.Read);
+                form.Matches(module, form.Read);
+                Assert.Equal(new[] { "0=" + module.Values["KPPARAM1"], "1=" + module.Values["KPPARAM2"] }, kp);
+
                 NetworkRelay.ManualSendAtCmd("AT+NAME=?\r\n");
                 Stand.Until(() => form.Shown.Any(s => s.Contains("+NAME:702_数字DI模块_433")));
                 Assert.Contains("AT+NAME=?\r\n", form.Shown);
