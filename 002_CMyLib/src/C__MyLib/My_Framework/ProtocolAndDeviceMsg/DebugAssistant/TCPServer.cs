@@ -182,7 +182,11 @@ namespace MyLib2018.DebugAssistant
             while (TcpServerRun)
             {
                 Socket client = null;
-                try { client = server.Accept(); } catch { }
+                try
+                {
+                    client = server.Accept();
+                }
+                catch { }
                 if (client == null)
                 {
                     continue;
