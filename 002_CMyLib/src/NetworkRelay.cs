@@ -68,10 +68,11 @@ namespace MyLib2018
         /// </summary>
         public static void UpgradeTimeOutThread()
         {
+            int threadNo = ++upgradeTimeOutThreadNo;   // 新的超时线程启动后，旧的退出
             ReSetTimeoutValue();
             SetUpgradeEndFlag(false);
             int tryNum = 5;
-            while (upgradeTimeOut.UpgradeEnd != true)
+            while (upgradeTimeOut.UpgradeEnd != true && threadNo == upgradeTimeOutThreadNo)
             {
                 if (upgradeTimeOut.Timeout <= DateTime.Now)
                 {
@@ -748,6 +749,8 @@ namespace MyLib2018
                     else
                     {
                         SendGetCmd(_currSelectMac, _radioIP, "AT+GATEWAY=?\r\n", enExeStatus.GETGATEWAYASK, aesEN);
+                        CheckResult(recCmd);
+                        SetWriteEnd();//结束写超时检测
                     }
                     break;
 
@@ -1448,7 +1451,10 @@ namespace MyLib2018
         /// <param name="recCmd"></param>
         public static void CheckResult(string recCmd)
         {
-             SetEndState();
+            if (recCmd.Contains("ERROR"))
+                SetErrState();
+            else
+                SetEndState();
         }
         /// <summary>
         /// 发送设置指令
@@ -2079,6 +2085,7 @@ namespace MyLib2018
         public static IntDelegate ShowProgress = null;
         public static IntDelegate ClearProgress = null;
         public static UpgradeTimeOut upgradeTimeOut = new UpgradeTimeOut();
+        private static int upgradeTimeOutThreadNo = 0;
         public static string aesKey = "";
         public static bool aesEN = false;
         private static readonly int ENCRYPT_SLEEP = 40;

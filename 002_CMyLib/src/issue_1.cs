@@ -53,6 +53,8 @@ namespace MyLib2018
 
         public void SetSerialPortParam(string portName, int portBaud)
         {
+            if (sp != null)
+                CloseSerialPort();
             sp = new System.IO.Ports.SerialPort(portName, portBaud);
         }
 
@@ -84,6 +86,7 @@ namespace MyLib2018
             {
                 if (sp.IsOpen)
                     sp.Close();
+                StopReceiveThread();
                 return true;
             }
             catch
@@ -160,22 +163,31 @@ namespace MyLib2018
 
                 //加延时让数据收全
                 last_len_cnt = 0;
-                do
+                byte[] buf = null;
+                try
                 {
-                    last_len = i;
-                    i = sp.BytesToRead;
-                    System.Threading.Thread.Sleep((int)delyms);
-                    if (last_len == i)
+                    do
                     {
-                        last_len_cnt++;
-                    } else {
-                        last_len_cnt = 0;
-                    }
-                } while (last_len_cnt < 2);
+                        last_len = i;
+                        i = sp.BytesToRead;
+                        System.Threading.Thread.Sleep((int)delyms);
+                        if (last_len == i)
+                        {
+                            last_len_cnt++;
+                        } else {
+                            last_len_cnt = 0;
+                        }
+                    } while (last_len_cnt < 2);
 
-                int n = sp.BytesToRead;
-                byte[] buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)
-                int nn = sp.Read(buf, 0, n);
+                    int n = sp.BytesToRead;
+                    buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)
+                    int nn = sp.Read(buf, 0, n);
+                }
+                catch
+                {
+                    System.Threading.Thread.Sleep(30);
+                    continue;
+                }
                 atCmd = null;
                 DataProcessing(buf);
             }
@@ -199,6 +211,8 @@ namespace MyLib2018
             }
             foreach (string str in strArr)
             {
+                if (str == "")
+                    continue;
                 string atCmdStr = str + "\n";
                 switch ((EAtProceState)proIf.ProceState)
                 {
@@ -260,6 +274,7 @@ namespace MyLib2018
         private Thread autoReadLinkStatThread = null;
         private void StartAutoReadLinkStatThread()
         {
+            StopAutoReadLinkStatThread();
             SetQueryLinkState(1);
             autoReadLinkStatThread = new Thread(AutoReadLinkStatThread);
             autoReadLinkStatThread.IsBackground = true;
@@ -312,11 +327,11 @@ namespace MyLib2018
             string[] stmp = cmdStr.Split(new char[] { ':' });
             if (stmp[1].Contains("\r\n"))
             {
-                sg(stmp[1].Substring(0, stmp[1].Length - 2));
+                sg(stmp[1].Substring(0, stmp[1].IndexOf("\r\n")));
             }
             else if(stmp[1].Contains("\n"))
             {
-                sg(stmp[1].Substring(0, stmp[1].Length - 1));
+                sg(stmp[1].Substring(0, stmp[1].IndexOf('\n')));
             }
         }
 
@@ -363,6 +378,8 @@ namespace MyLib2018
 
         public void GetParam(string cmd, EAtProceState eAtProce)
         {
+            atCmd = new AtCmd();
+            atCmd.eAtProce = eAtProce;
             proIf.ProceState = (int)eAtProce;
             string atCmdStr = "AT+" + cmd + "=?" + "\r\n";
             SendText(atCmdStr);

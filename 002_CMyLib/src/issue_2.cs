@@ -49,6 +49,8 @@ namespace MyLib2018
 
         public void SetSerialPortParam(string portName, int portBaud, int dataBit, System.IO.Ports.StopBits stopBit, System.IO.Ports.Parity parity)
         {
+            if (sp != null)
+                CloseSerialPort();
             sp = new System.IO.Ports.SerialPort(portName, portBaud, parity, dataBit, stopBit);
             sp.ReadBufferSize = 1024 * 1024;
         }
@@ -81,6 +83,7 @@ namespace MyLib2018
             {
                 if (sp.IsOpen)
                     sp.Close();
+                StopReceiveThread();
                 return true;
             }
             catch
@@ -169,29 +172,40 @@ namespace MyLib2018
 
                 //加延时让数据收全
                 last_len_cnt = 0;
-                do
+                int n = 0;
+                try
                 {
-                    last_len = i;
-                    i = sp.BytesToRead;
-                    System.Threading.Thread.Sleep((int)delyms);
-                    if (last_len == i)
+                    do
                     {
-                        last_len_cnt++;
-                    }
-                    else
-                    {
-                        last_len_cnt = 0;
-                    }
-                } while (last_len_cnt < 2);
+                        last_len = i;
+                        i = sp.BytesToRead;
+                        System.Threading.Thread.Sleep((int)delyms);
+                        if (last_len == i)
+                        {
+                            last_len_cnt++;
+                        }
+                        else
+                        {
+                            last_len_cnt = 0;
+                        }
+                    } while (last_len_cnt < 2);
 
-                int n = sp.BytesToRead;
+                    n = sp.BytesToRead;
+                }
+                catch
+                {
+                    System.Threading.Thread.Sleep((int)delyms);
+                    continue;
+                }
                 byte[] buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)
                 try
                 {
                     int nn = sp.Read(buf, 0, n);
+                    System.Array.Resize(ref buf, nn);   //只交出实际读到的字节
                 }
                 catch
                 {
+                    continue;
                 }
 
                  ReceiveCount += buf.Length;

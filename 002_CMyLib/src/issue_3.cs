@@ -121,7 +121,15 @@ namespace MyLib2018
             IPEndPoint remotePoint = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
-                byte[] resultBytes = udp.Receive(ref remotePoint);
+                byte[] resultBytes = null;
+                try
+                {
+                    resultBytes = udp.Receive(ref remotePoint);
+                }
+                catch (SocketException)
+                {
+                    continue;   // 接收出错（如发往无人监听端口后的连接重置）时继续接收
+                }
                 string dataStr = MyConvert.ByteArrayToString(resultBytes);
                 if (dataStr == null || dataStr.Length < 18)
                     continue;

@@ -2,7 +2,7 @@
 // 它只按 MyLib2018 的调用方发送和解析的方式应答 AT 协议，让库的代码在本机上跑起来：
 // UDP（默认 127.0.0.1:5000）帧 "<MAC>,<主机MAC>,命令\r\n"，应答 "<本机MAC>,<主机MAC>,应答\r\n"；
 // "BradaTra"+AES-ECB(零填充) 的加密帧按 AESKEY 设置应答加密帧；AT+PROST / AT+PRO= 收集升级镜像。
-// 串口（--serial）上同样应答 AT 指令，应答一行、只以 CR 结束（SerialPortComm.DataProcessing 这样拆分）。
+// 串口（--serial）上同样应答 AT 指令，应答一行、以 CR LF 结束。
 // 设置值表的初值来自旁边的文本文件（一行一个：名称=值）。
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace ModuleStandIn
                 }
                 string reply = Command(cmd.TrimEnd('\r'));
                 Console.WriteLine(cmd + " -> " + reply);
-                serial.Write(reply + "\r");
+                serial.Write(reply + "\r\n");
             }
         }
 

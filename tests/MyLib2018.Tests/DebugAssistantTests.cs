@@ -68,9 +68,17 @@ namespace MyLib2018.Tests
                 Assert.Equal(4, sent);
             }
             Stand.Until(() => listed.Contains("-127.0.0.1"));
+            // 客户端异常断开（RST）：同样删除该客户端
+            using (var rude = new System.Net.Sockets.TcpClient("127.0.0.1", port))
+            {
+                rude.GetStream().Write(Encoding.ASCII.GetBytes("bye"), 0, 3);
+                Stand.Until(() => shown.Any(s => s.EndsWith(" bye")));
+                rude.Client.LingerState = new LingerOption(true, 0);
+            }
+            Stand.Until(() => listed.Count(s => s == "-127.0.0.1") == 2);
             using (var first = new System.Net.Sockets.TcpClient("127.0.0.1", port))
             using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", port))   // 同一地址重连：替换上一个
-                Stand.Until(() => listed.Count(s => s == "127.0.0.1") == 3);
+                Stand.Until(() => listed.Count(s => s == "127.0.0.1") == 4);
 
             var errors = new ConcurrentQueue<object>();
             UnhandledExceptionEventHandler onError = (o, e) => errors.Enqueue(e.ExceptionObject);

@@ -78,9 +78,9 @@ namespace MyLib2018.Tests
                 Encoding.UTF8.GetBytes(text).CopyTo(block, 0);
                 Assert.Equal(aes.CreateEncryptor().TransformFinalBlock(block, 0, 16), cipher);
             }
-            Assert.Equal(text.PadRight(16, '\0'), AESHelper.AESDecrypt2(cipher, key));
+            Assert.Equal(text, AESHelper.AESDecrypt2(cipher, key));   // 零填充去掉
             Assert.Equal(Convert.ToBase64String(cipher), AESHelper.AESEncrypt(text, key));
-            Assert.Equal("模块名称" + new string('\0', 4), AESHelper.AESDecrypt(AESHelper.AESEncrypt("模块名称", key), key));
+            Assert.Equal("模块名称", AESHelper.AESDecrypt(AESHelper.AESEncrypt("模块名称", key), key));
         }
 
         // J17
@@ -115,6 +115,14 @@ namespace MyLib2018.Tests
                 RelayBody first = again.csvCtl.tList[0];
                 Assert.Equal(new object[] { 1, "48:D2:24:02:76:BB", "大厅", "8", "8" }, new object[] { first.Id, first.Mac, first.Name, first.OutputNum, first.InputNum });
                 Assert.Equal(2, again.csvCtl.tList[1].Id);
+
+                // 没有字段行的文件（FirstRead 为 false）：第一行也是数据，写回时不加字段行
+                File.WriteAllLines("plain.csv", new[] { "a", "b" });
+                var plain = new CsvCtl<string>("plain.csv") { String2TClass = s => s, TClass2String = s => s };
+                plain.ReadFile();
+                Assert.Equal(new[] { "a", "b" }, plain.tList);
+                plain.WriteFile();
+                Assert.Equal(new[] { "a", "b" }, File.ReadAllLines("plain.csv"));
             }
             finally
             {

@@ -19,6 +19,8 @@ namespace MyLib2018.Tests
             Assert.Equal("1.1.100|2.3.5", card.SwitchStr);
             card.ChData = "4.0.100000";   // 重新解析时清掉旧通道
             Assert.Equal("4.0.100000", card.SwitchStr);
+            card.ChData = "";   // 没有继电器通道
+            Assert.Equal(new[] { 0, 0 }, new[] { card.OutNum, card.RelayChes.Count });
 
             var ch = new RelayCh { ModeStr = "点动关", DlyTime = 30 };
             Assert.Equal(2, ch.Mode);

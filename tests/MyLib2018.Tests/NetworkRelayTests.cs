@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using MyLib2018.BasicClass;
 using MyLib2018.BasicEnum;
 using ModuleStandIn;
@@ -36,7 +37,7 @@ namespace MyLib2018.Tests
             NetworkRelay.ShowdgvDeviceList = mac => { };
             NetworkRelay.RecordRelayBody = () => { };
             NetworkRelay.MainFormEnable = flag => { };
-            NetworkRelay.ClearSequenceGroupId = NetworkRelay.ClearLoopGroupId = () => { };
+            NetworkRelay.ClearSequenceGroupId = NetworkRelay.ClearLoopGroupId = NetworkRelay.ClearTimerGroupId = () => { };
             NetworkRelay.GetLinkAgeState = NetworkRelay.SetLinkAgeState = () => form.Show("联动回调");
             NetworkRelay.SetProgress = n => progressMax = n;
             NetworkRelay.ShowProgress = n => progress = n;
@@ -129,6 +130,33 @@ namespace MyLib2018.Tests
                 Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("WGPARAM"));   // 写完后重新读到 WGPARAM
                 written.Matches(module, module.Values.Keys.ToList());
                 Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
+            }
+        }
+
+        [Fact]
+        public void Write_WithoutTheExtendedSettingsEndsAtTheDestinationPort()
+        {
+            using (Module module = Stand.StartModule("127.0.0.1"))
+            {
+                Find(module, "127.0.0.1");
+                foreach (var kv in module.Values)
+                    form.Values[kv.Key] = kv.Value;
+                form.Values["DPORT"] = "6001";
+                NetworkRelay.extFlag = false;
+                try
+                {
+                    NetworkRelay.ShowState2Windows(EState.CfgWriteing);
+                    NetworkRelay.StartWriteTimeOutCheckThread();
+                    NetworkRelay.SendSetCmd(module.Mac, "127.0.0.1", enExeStatus.SETDHCPASK, "DHCP", NetworkRelay.SetGetDHCP, NetworkRelay.aesEN);
+                    Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("DPORT"));   // 写到 DPORT，再读到 DPORT
+                    Thread.Sleep(1000);   // 写超时（15×20ms）早已过去
+                    Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
+                    Assert.Equal("6001", module.Values["DPORT"]);
+                }
+                finally
+                {
+                    NetworkRelay.extFlag = true;
+                }
             }
         }
 
@@ -236,6 +264,13 @@ namespace MyLib2018.Tests
                 Assert.Equal(c.Item4, form.Shown.First());
             }
             Assert.Equal("2,1,3,5", form.Values["LINKAGE"]);
+            // 添加定时的应答是 ERROR：显示错误，不显示完成
+            while (form.Shown.TryDequeue(out _)) { }
+            NetworkRelay.exeStatus = enExeStatus.SETTIMESW2ASK;
+            NetworkRelay.eState = EState.TimeAdding;
+            NetworkRelay.ProssData("48:D2:24:02:76:BB", "127.0.0.1", err);
+            Assert.Contains("添加定时错误，请检查参数！", form.Shown);
+            Assert.DoesNotContain("添加定时参数完成！", form.Shown);
 
             using (Module module = Stand.StartModule("127.0.0.1"))
             {

@@ -63,6 +63,8 @@ namespace MyLib2018.Tests
                 module.Values["IOTLINKSTAT"] = "3";
                 module.StartSerial(pty.B);
                 SerialPortComm comm = Comm(pty.A);
+                Assert.True(comm.CloseSerialPort());   // 关了再开：仍只有一个接收线程在读
+                Assert.True(comm.OpenSerialPort());
                 comm.SetParam("IOTPARAM", comm.SetGetIotParam, EAtProceState.SetIotParamAck);
                 Stand.Until(() => iotParam != null);
                 Assert.Equal("1,pk001,ps002,dev-07", module.Values["IOTPARAM"]);
@@ -94,6 +96,20 @@ namespace MyLib2018.Tests
                 comm.SetParam("IOTPARAM", comm.SetGetIotParam, EAtProceState.SetIotParamAck);
                 Stand.Until(() => msgs.Contains("设置IOT参数失败！"), 5);
                 Assert.Null(iotParam);
+                comm.Distroy();
+            }
+            // 值行后面跟着 OK 行的应答：只取值
+            using (var pty = new PtyPair())
+            using (var far = new SerialPort(pty.B, 115200) { NewLine = "\r\n", ReadTimeout = 5000 })
+            {
+                far.Open();
+                SerialPortComm comm = Comm(pty.A);
+                comm.GetParam("IOTPARAM", EAtProceState.GetIotParamAck);
+                Assert.Equal("AT+IOTPARAM=?", far.ReadLine());
+                far.Write("+IOTPARAM:1,pk9,ps9,dev-9\r\n\r\nOK\r\n");
+                Stand.Until(() => iotParam != null);
+                Assert.Equal("1,pk9,ps9,dev-9", iotParam);
+                comm.StopAutoReadLinkStatThread();
                 comm.Distroy();
             }
         }

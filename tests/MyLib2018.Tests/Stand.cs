@@ -73,6 +73,17 @@ namespace MyLib2018.Tests
                 Assert.Equal(name + "=" + module.Values[name], name + "=" + Values[name]);
         }
 
+        // 定时开关：第一组（ReadTimeSw()）、第二组（ReadTimeSw("3")）的应答到各自的回调
+        public void ReadTimeSw(Module module, Type type, Type delegateType, Action<string> readTimeSw)
+        {
+            Bind(type, delegateType, "TIMESW=SetGetTimeSw TIMESW2=SetGetTimeSw2");
+            readTimeSw(null);
+            Stand.Until(() => Values.ContainsKey("TIMESW"));
+            readTimeSw("3");
+            Stand.Until(() => Values.ContainsKey("TIMESW2"));
+            Assert.Equal(new[] { module.Values["TIMESW"], module.Values["TIMESW"] }, new[] { Values["TIMESW"], Values["TIMESW2"] });
+        }
+
         public Form Copy()
         {
             return new Form { Values = new ConcurrentDictionary<string, string>(Values) };

@@ -45,6 +45,7 @@ namespace MyLib2018.Tests
                 CNetMomitor.ManualSendAtCmd("AT+PINGSTAT=?\r\n");
                 Stand.Until(() => form.Shown.Any(s => s.Contains("+PINGSTAT:2")));
                 Assert.Contains("AT+PINGSTAT=?\r\n", form.Shown);
+                form.ReadTimeSw(module, typeof(CNetMomitor), typeof(CNetMomitor.SetGetDelegate), CNetMomitor.ReadTimeSw);
             }
         }
     }
@@ -91,6 +92,7 @@ namespace MyLib2018.Tests
 
                 CNetMomitor2.ManualSendAtCmd("AT+POWRSTSET=?\r\n");
                 Stand.Until(() => form.Shown.Any(s => s.Contains("+POWRSTSET:1")));
+                form.ReadTimeSw(module, typeof(CNetMomitor2), typeof(CNetMomitor2.SetGetDelegate), CNetMomitor2.ReadTimeSw);
             }
         }
     }
@@ -137,6 +139,7 @@ namespace MyLib2018.Tests
 
                 CTCP232.ManualSendAtCmd("AT+LINKSTAT=?\r\n");
                 Stand.Until(() => form.Shown.Any(s => s.Contains("+LINKSTAT:1")));
+                form.ReadTimeSw(module, typeof(CTCP232), typeof(CTCP232.SetGetDelegate), CTCP232.ReadTimeSw);
             }
         }
     }

@@ -52,7 +52,7 @@ namespace MyLib2018
             
             ICryptoTransform cTransform = rm.CreateDecryptor();
             Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
-            return  Encoding.UTF8.GetString(resultArray);
+            return  Encoding.UTF8.GetString(resultArray).TrimEnd('\0');  // 去掉零填充
 
 
 
@@ -116,7 +116,7 @@ namespace MyLib2018
 
             ICryptoTransform cTransform = rm.CreateDecryptor();
             Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
-            return Encoding.UTF8.GetString(resultArray);
+            return Encoding.UTF8.GetString(resultArray).TrimEnd('\0');  // 去掉零填充
 
 
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 
 namespace MyLib2018
@@ -43,10 +44,11 @@ namespace MyLib2018
                 return;
             }
             string[] content = File.ReadAllLines(_filePath);
+            tList.Clear();
             int i = 0;
             foreach (string s in content)
             {
-                if (i == 0)
+                if (i == 0 && FirstRead)
                 {
                     titles = TitleProssces?.Invoke(s);
                 }
@@ -78,7 +80,7 @@ namespace MyLib2018
                 ss[i] = TClass2String(tList[i - 1]);
             }
 
-            File.WriteAllLines(_filePath, ss);
+            File.WriteAllLines(_filePath, FirstRead ? ss : ss.Skip(1));
         }
 
     }

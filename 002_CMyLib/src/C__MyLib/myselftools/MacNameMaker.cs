@@ -16,6 +16,7 @@ namespace MyLib2018.ExcelTable
             CreateDir(dirName);
             csvCtl = new CsvCtl<RelayBody>("./configdata/configdata.csv");
             csvCtl.titles = InitTiles();
+            csvCtl.FirstRead = true;
             csvCtl.TitleProssces = new CsvCtl<RelayBody>.StringProssces(TitleProssces);
             csvCtl.String2TClass = new CsvCtl<RelayBody>.String2T(String2TClass);
             csvCtl.TClass2String = new CsvCtl<RelayBody>.T2String(TClass2String);
@@ -42,9 +43,9 @@ namespace MyLib2018.ExcelTable
             body.CreateDate = Convert.ToDateTime(strs[1]);
             body.ModifyDate = Convert.ToDateTime(strs[2]);
             body.Mac = strs[3];
-            body.Name = strs[4];
-            body.OutputNum = strs[5];
-            body.InputNum = strs[6];
+            body.Name = string.Join(",", strs, 4, strs.Length - 6);   //名称里可能有逗号
+            body.OutputNum = strs[strs.Length - 2];
+            body.InputNum = strs[strs.Length - 1];
             return body;
         }
         string TClass2String(RelayBody body)

@@ -94,7 +94,15 @@ namespace MyLib2018
             IPEndPoint anyIP = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
-                byte[] recData = udp.Receive(ref anyIP);
+                byte[] recData = null;
+                try
+                {
+                    recData = udp.Receive(ref anyIP);
+                }
+                catch (SocketException)
+                {
+                    continue;   // 接收出错（如发往无人监听端口后的连接重置）时继续接收
+                }
                 string recCmd = MyConvert.ByteArrayToString(recData);
                 // "< 00:27:45:00:00:4C>,<48:D2:24:1F:F9:AF>,OK\r\n ";
                 if (recCmd == null || recCmd.Length < 18)
@@ -383,6 +391,7 @@ namespace MyLib2018
                 case BasicEnum.enExeStatus.SETTIMEASK:
                     break;
                 case BasicEnum.enExeStatus.GETTIMESWASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw);
                     break;
                 case BasicEnum.enExeStatus.SETTIMESWASK:
                     break;
@@ -390,6 +399,7 @@ namespace MyLib2018
                 case BasicEnum.enExeStatus.GETOUTCHNUMASK:
                     break;
                 case BasicEnum.enExeStatus.GETTIMESW2ASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw2);
                     break;
                 case BasicEnum.enExeStatus.SETTIMESW2ASK:
                     break;

@@ -165,7 +165,15 @@ namespace MyLib2018
             IPEndPoint iep = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
-                byte[] rData = udp.Receive(ref iep);
+                byte[] rData = null;
+                try
+                {
+                    rData = udp.Receive(ref iep);
+                }
+                catch (SocketException)
+                {
+                    continue;   // 接收出错（如发往无人监听端口后的连接重置）时继续接收
+                }
                 string recCmd = MyConvert.ByteArrayToString(rData);
                 if (recCmd == null || recCmd.Length < 18)
                     continue;
@@ -267,6 +275,12 @@ namespace MyLib2018
                 case MyLib2018.BasicEnum.enExeStatus.GETSTACHASK:
                     AskGetCmd(recCmd, "+STACH1:", SetGetStaCh);
                     timeRead = TimeReadState.TimeReadEn;
+                    break;
+                case MyLib2018.BasicEnum.enExeStatus.GETTIMESWASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw);
+                    break;
+                case MyLib2018.BasicEnum.enExeStatus.GETTIMESW2ASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw2);
                     break;
                 #endregion
 

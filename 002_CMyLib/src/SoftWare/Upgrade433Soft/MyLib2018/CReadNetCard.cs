@@ -18,6 +18,7 @@ namespace MyLib2018
         {
             Debug.Print("<<====================输出网卡信息====================>>");
             NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
+            _nciList.Clear();
 
             foreach (NetworkInterface adapter in nics)
             {
@@ -39,6 +40,7 @@ namespace MyLib2018
                     { fSubKey = "无线网卡"; }
                     Debug.Print("fMediaSubType:" + fMediaSubType.ToString() + ",fPnpInstanceID:" + fPnpInstanceID);
                     nci.fCardType = fSubKey;
+                    lnms.Close();
                 }
                 nci.adapter.Id = adapter.Id;
                 nci.adapter.Name = adapter.Name.ToString();
@@ -105,6 +107,7 @@ namespace MyLib2018
                             }
                         }
                     }
+                    lnms.Close();
                 }
             }
             return sList;

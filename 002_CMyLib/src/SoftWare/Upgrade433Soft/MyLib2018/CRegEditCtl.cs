@@ -170,10 +170,12 @@ namespace MyLib2018
         {
             //需要操作的目录名，如果不存在会创建
             RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
+            RegistryKey threeProject1 = localMachine.CreateSubKey(regListPath);
             
             RegistryKey run = threeProject1.CreateSubKey(folderName);
             run.SetValue(name, tovalue);
+            run.Close();
+            threeProject1.Close();
         }
 
 
@@ -185,7 +187,7 @@ namespace MyLib2018
             RegistryKey localMachine = Registry.CurrentUser;
 
             RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
             try
             {
                 valCtl = run.GetValue(name).ToString();
@@ -204,7 +206,9 @@ namespace MyLib2018
             //需要操作的目录名
             RegistryKey localMachine = Registry.CurrentUser;
             RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
+            if (run == null)
+                return;
             
             subkeyNames = run.GetValueNames();
 
@@ -228,7 +232,9 @@ namespace MyLib2018
 
             RegistryKey localMachine = Registry.CurrentUser;
             RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1.OpenSubKey(folderName, true);
+            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
+            if (run == null)
+                return _exit;
 
 
             subkeyNames = run.GetValueNames();//取得该项下所有值名的数组

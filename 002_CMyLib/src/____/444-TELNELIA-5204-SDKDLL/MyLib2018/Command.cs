@@ -182,7 +182,15 @@ namespace MyLib2018
             IPEndPoint ipe = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
-                byte[] bytes = udp.Receive(ref ipe);
+                byte[] bytes = null;
+                try
+                {
+                    bytes = udp.Receive(ref ipe);
+                }
+                catch (SocketException)
+                {
+                    continue;   // 接收出错（如发往无人监听端口后的连接重置）时继续接收
+                }
                 string recCmd = MyConvert.ByteArrayToString(bytes);
                 if (recCmd == null || recCmd.Length < 18)
                     continue;
@@ -246,6 +254,12 @@ namespace MyLib2018
                     break; 
                 case BasicEnum.enExeStatus.GETLINKSTATASK:
                     AskGetCmd(recCmd, "+PINGSTAT:", SetGetLinkStat);
+                    break;
+                case BasicEnum.enExeStatus.GETTIMESWASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw);
+                    break;
+                case BasicEnum.enExeStatus.GETTIMESW2ASK:
+                    AskGetCmd(recCmd, "+TIMESW:", SetGetTimeSw2);
                     break;
                 case BasicEnum.enExeStatus.SETDHCPASK:
                     AskSendSetCmd(recCmd);

@@ -46,14 +46,14 @@ namespace MyLib2018.BasicClass
             if (rIndex < bufferMaxNum)
             {
                 Array.Copy(buffer, readIndex, recBuf, 0, len);
-                ClearBuffer(readIndex, rIndex);
+                ClearBuffer(readIndex, rIndex + 1);
             }
             else
             {
                 Array.Copy(buffer, readIndex, recBuf, 0, bufferMaxNum - readIndex);
                 Array.Copy(buffer, 0, recBuf, bufferMaxNum - readIndex,(rIndex - bufferMaxNum + 1));
                 ClearBuffer(readIndex, bufferMaxNum);
-                ClearBuffer(0, rIndex % bufferMaxNum);
+                ClearBuffer(0, rIndex % bufferMaxNum + 1);
             }
             readIndex = (UInt16)((rIndex + 1) % bufferMaxNum);
             return recBuf;

@@ -98,7 +98,7 @@ namespace MyLib2018.BasicClass
             set
             {
                 string str = value;
-                string[] strArr = str.Split('|');
+                string[] strArr = str.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
                 this.OutNum = strArr.Length;
                 for(int i =0; i < outNum; i++)

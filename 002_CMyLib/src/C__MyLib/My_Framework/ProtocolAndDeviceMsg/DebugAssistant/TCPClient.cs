@@ -78,8 +78,8 @@ namespace MyLib2018.DebugAssistant
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int m_recSize = client.Receive(recBuf);
-                    // 当从客户端发来的数据为空时，跳出循环  
+                    int m_recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    // 当从客户端发来的数据为空（或连接出错）时，跳出循环  
                     if (m_recSize <= 0)
                     {
                         return;

@@ -153,8 +153,9 @@ namespace MyLib2018.DebugAssistant
             if (!dicClientThread.Keys.Contains(ip))
                 return;
 
-            dicClientThread[ip].Abort();
+            Thread th = dicClientThread[ip];
             dicClientThread.Remove(ip);
+            th.Abort();   // 客户端自己的接收线程调用时，Abort 立即结束本线程，所以先移除
         }
 
         /// <summary>
@@ -209,14 +210,14 @@ namespace MyLib2018.DebugAssistant
         private void ClientReceiveBufThread(Object obj)
         {
             Socket client = obj as Socket;
+            string[] strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
             while (RunFlag)
             {
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int m_recSize = client.Receive(recBuf);
-                    string[] strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
-                    // 当从客户端发来的数据为零时，删除该客户端
+                    int m_recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    // 当从客户端发来的数据为零（或连接出错）时，删除该客户端
                     if (m_recSize <= 0)
                     {
                         RemoveClient(strIpAndPort[0]);
