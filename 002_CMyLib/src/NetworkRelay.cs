@@ -1451,9 +1451,10 @@ namespace MyLib2018
         /// <param name="recCmd"></param>
         public static void CheckResult(string recCmd)
         {
+            EState state = eState;
             if (recCmd.Contains("ERROR"))
                 SetErrState();
-            else
+            if (eState == state)   // 无错误应答，或读取等没有写错误状态的操作：照旧结束
                 SetEndState();
         }
         /// <summary>

@@ -74,6 +74,7 @@ namespace MyLib2018.Tests
                 rude.GetStream().Write(Encoding.ASCII.GetBytes("bye"), 0, 3);
                 Stand.Until(() => shown.Any(s => s.EndsWith(" bye")));
                 rude.Client.LingerState = new LingerOption(true, 0);
+                rude.Client.Close();
             }
             Stand.Until(() => listed.Count(s => s == "-127.0.0.1") == 2);
             using (var first = new System.Net.Sockets.TcpClient("127.0.0.1", port))

@@ -126,6 +126,8 @@ namespace MyLib2018.Tests
                 var debug = new SerialPortDebug(pty.A, 115200, 8, StopBits.One, Parity.None);
                 debug.ReceiveMsgShow = bytes => { foreach (byte b in bytes) received.Enqueue(b); };
                 Assert.True(debug.OpenSerialPort());
+                Assert.True(debug.CloseSerialPort());   // 关了再开：接收线程跟着停、跟着起
+                Assert.True(debug.OpenSerialPort());
                 debug.SetDtr(true);
                 debug.SetRts(true);
 
