@@ -124,31 +124,26 @@ namespace MyLib2018.Tests
                 form.Values["DIP"] = "192.168.1.11";
                 Form written = form.Copy();
 
-                NetworkRelay.ShowState2Windows(EState.CfgWriteing);
-                NetworkRelay.StartWriteTimeOutCheckThread();
-                NetworkRelay.SendSetCmd(module.Mac, "127.0.0.1", enExeStatus.SETDHCPASK, "DHCP", NetworkRelay.SetGetDHCP, NetworkRelay.aesEN);
-                Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("WGPARAM"));   // 写完后重新读到 WGPARAM
-                written.Matches(module, module.Values.Keys.ToList());
-                Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
-            }
-        }
-
-        [Fact]
-        public void Write_WithoutTheExtendedSettingsEndsAtTheDestinationPort()
-        {
-            using (Module module = Stand.StartModule("127.0.0.1"))
-            {
-                Find(module, "127.0.0.1");
-                foreach (var kv in module.Values)
-                    form.Values[kv.Key] = kv.Value;
-                form.Values["DPORT"] = "6001";
-                NetworkRelay.extFlag = false;
-                try
+                Action write = () =>
                 {
                     NetworkRelay.ShowState2Windows(EState.CfgWriteing);
                     NetworkRelay.StartWriteTimeOutCheckThread();
                     NetworkRelay.SendSetCmd(module.Mac, "127.0.0.1", enExeStatus.SETDHCPASK, "DHCP", NetworkRelay.SetGetDHCP, NetworkRelay.aesEN);
-                    Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("DPORT"));   // 写到 DPORT，再读到 DPORT
+                };
+                write();
+                Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("WGPARAM"));   // 写完后重新读到 WGPARAM
+                written.Matches(module, module.Values.Keys.ToList());
+                Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
+
+                // 不写扩展参数：写到 DPORT 就结束，写超时检测也随之结束
+                while (form.Shown.TryDequeue(out _)) { }
+                lock (form.Read) form.Read.Clear();
+                form.Values["DPORT"] = "6001";
+                NetworkRelay.extFlag = false;
+                try
+                {
+                    write();
+                    Stand.Until(() => form.Shown.Contains("配置参数写入完成！") && form.Read.Contains("DPORT"));   // 再读到 DPORT
                     Thread.Sleep(1000);   // 写超时（15×20ms）早已过去
                     Assert.DoesNotContain("写入参数异常，请使用2.0.5版本的配置软件再试！", form.Shown);
                     Assert.Equal("6001", module.Values["DPORT"]);
