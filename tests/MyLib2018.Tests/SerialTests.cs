@@ -63,7 +63,7 @@ namespace MyLib2018.Tests
                 module.Values["IOTLINKSTAT"] = "3";
                 module.StartSerial(pty.B);
                 SerialPortComm comm = Comm(pty.A);
-                Assert.True(comm.CloseSerialPort());   // 关了再开：仍只有一个接收线程在读
+                Assert.True(comm.CloseSerialPort());   // 关了再开：接收线程跟着停、跟着起
                 Assert.True(comm.OpenSerialPort());
                 comm.SetParam("IOTPARAM", comm.SetGetIotParam, EAtProceState.SetIotParamAck);
                 Stand.Until(() => iotParam != null);
