@@ -13,20 +13,20 @@ namespace MyLib2018
         /// <param name="key">密钥</param>  
         public static string AESEncrypt(string str, string key)
         {
-            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+            Byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-            Byte[] toEncryptArray1 = Encoding.UTF8.GetBytes(str);
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(str);
 
             RijndaelManaged rm = new RijndaelManaged
             {
  
-                Key = toEncryptArray,
+                Key = keyArray,
                 Mode = CipherMode.ECB,//必须和解密时一样              
                 Padding = PaddingMode.Zeros,
             };
 
             ICryptoTransform cTransform = rm.CreateEncryptor();
-            Byte[] resultArray =cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            Byte[] resultArray =cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
             return Convert.ToBase64String(resultArray, 0, resultArray.Length);            
         }
 
@@ -37,21 +37,21 @@ namespace MyLib2018
         /// <param name="key">密钥</param>  
         public static string AESDecrypt(string str, string key)
         {
-            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+            Byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-            Byte[] toEncryptArray1 = Convert.FromBase64String(str);
+            Byte[] toDecryptArray = Convert.FromBase64String(str);
 
             RijndaelManaged rm = new RijndaelManaged
             {
 
 
-                Key = toEncryptArray,
+                Key = keyArray,
                 Mode = CipherMode.ECB,//必须和加密时一样              
                 Padding = PaddingMode.Zeros,
             };
             
             ICryptoTransform cTransform = rm.CreateDecryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             return  Encoding.UTF8.GetString(resultArray).TrimEnd('\0');  // 去掉零填充
 
 
@@ -61,61 +61,61 @@ namespace MyLib2018
         public static byte[] AESEncrypt2(string str, string key)
         {
 
-            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+            Byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-            Byte[] toEncryptArray1 = Encoding.UTF8.GetBytes(str);
+            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(str);
 
             RijndaelManaged rm = new RijndaelManaged
             {
 
-                Key = toEncryptArray,
+                Key = keyArray,
                 Mode = CipherMode.ECB,//必须和解密时一样              
                 Padding = PaddingMode.Zeros,
             };
 
             ICryptoTransform cTransform = rm.CreateEncryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
-            return cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         }
 
         public static byte[] AESEncrypt2(byte[] bytes, string key)
         {
 
-            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+            Byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-            Byte[] toEncryptArray1 = bytes;
+            Byte[] toEncryptArray = bytes;
 
             RijndaelManaged rm = new RijndaelManaged
             {
 
-                Key = toEncryptArray,
+                Key = keyArray,
                 Mode = CipherMode.ECB,//必须和解密时一样              
                 Padding = PaddingMode.Zeros,
             };
 
             ICryptoTransform cTransform = rm.CreateEncryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
-            return cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
         }
 
         public static string AESDecrypt2(byte[] encryptArr, string key)
         {
-            Byte[] toEncryptArray = Encoding.UTF8.GetBytes(key);
+            Byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-            Byte[] toEncryptArray1 = new byte[encryptArr.Length];
-            Array.Copy(encryptArr, toEncryptArray1, encryptArr.Length);
+            Byte[] toDecryptArray = new byte[encryptArr.Length];
+            Array.Copy(encryptArr, toDecryptArray, encryptArr.Length);
 
             RijndaelManaged rm = new RijndaelManaged
             {
 
 
-                Key = toEncryptArray,
+                Key = keyArray,
                 Mode = CipherMode.ECB,//必须和加密时一样              
                 Padding = PaddingMode.Zeros,
             };
 
             ICryptoTransform cTransform = rm.CreateDecryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray1, 0, toEncryptArray1.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
             return Encoding.UTF8.GetString(resultArray).TrimEnd('\0');  // 去掉零填充
 
 

@@ -100,17 +100,17 @@ namespace MyLib2018
         /// <param name="sni"></param>
         public static string GetLocalMAC(CSimpleNetInfo sni)
         {
-            string culMac = "00:00:00:00:00:00";
+            string localMac = "00:00:00:00:00:00";
             foreach (NetCardInfo nci in CReadNetCard._nciList)
             {
                 if (sni.Description == nci.adapter.Description)
                 {
                     string tmpMac = nci.adapter.GetPhysicalAddress;
-                    culMac = tmpMac.Substring(0, 2) + ":" + tmpMac.Substring(2, 2) + ":" + tmpMac.Substring(4, 2) + ":" + tmpMac.Substring(6, 2) + ":" + tmpMac.Substring(8, 2) + ":" + tmpMac.Substring(10, 2);
+                    localMac = tmpMac.Substring(0, 2) + ":" + tmpMac.Substring(2, 2) + ":" + tmpMac.Substring(4, 2) + ":" + tmpMac.Substring(6, 2) + ":" + tmpMac.Substring(8, 2) + ":" + tmpMac.Substring(10, 2);
                     break;
                 }
             }
-            return culMac;
+            return localMac;
         }
 
         public static void ClearDicCDviceInfo()

@@ -23,24 +23,24 @@ namespace MyLib2018
             foreach (NetworkInterface adapter in nics)
             {
                 NetCardInfo nci = new NetCardInfo();
-                string fSubKey = "未知网卡";
+                string fCardType = "未知网卡";
                 //判断类型的路径
-                string cmpCurSS1 = @"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}\" + adapter.Id + "\\Connection";
-                RegistryKey lnms = Registry.LocalMachine.OpenSubKey(cmpCurSS1, false);
-                if (lnms != null)
+                string connectionKeyPath = @"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}\" + adapter.Id + "\\Connection";
+                RegistryKey connectionKey = Registry.LocalMachine.OpenSubKey(connectionKeyPath, false);
+                if (connectionKey != null)
                 {
-                    string fPnpInstanceID = lnms.GetValue("PnpInstanceID", "").ToString();
-                    int fMediaSubType = Convert.ToInt32(lnms.GetValue("MediaSubType", 0));
+                    string fPnpInstanceID = connectionKey.GetValue("PnpInstanceID", "").ToString();
+                    int fMediaSubType = Convert.ToInt32(connectionKey.GetValue("MediaSubType", 0));
                     if ((fPnpInstanceID.Length > 3 && fPnpInstanceID.Substring(0, 3) == "PCI") || (fPnpInstanceID.Length > 3 && fPnpInstanceID.Substring(0, 3) == "USB") || fPnpInstanceID.ToUpper().Contains("COMPOSITEBUS"))
-                    { fSubKey = "物理网卡"; }
+                    { fCardType = "物理网卡"; }
                     //上面的方法使用应该没有问题。下面判断经常出问题，只能作为双判断使用。
                     else if (fMediaSubType == 1)
-                    { fSubKey = "虚拟网卡"; }
+                    { fCardType = "虚拟网卡"; }
                     else if (fMediaSubType == 2)
-                    { fSubKey = "无线网卡"; }
+                    { fCardType = "无线网卡"; }
                     Debug.Print("fMediaSubType:" + fMediaSubType.ToString() + ",fPnpInstanceID:" + fPnpInstanceID);
-                    nci.fCardType = fSubKey;
-                    lnms.Close();
+                    nci.fCardType = fCardType;
+                    connectionKey.Close();
                 }
                 nci.adapter.Id = adapter.Id;
                 nci.adapter.Name = adapter.Name.ToString();
@@ -50,19 +50,19 @@ namespace MyLib2018
                 nci.adapter.SupportsMulticast = adapter.SupportsMulticast.ToString();
                 nci.adapter.Speed = adapter.Speed.ToString();
                 nci.adapter.GetPhysicalAddress = adapter.GetPhysicalAddress().ToString();
-                IPInterfaceProperties ipip = adapter.GetIPProperties();
-                UnicastIPAddressInformationCollection uipaic = ipip.UnicastAddresses;
-                foreach (UnicastIPAddressInformation xq in uipaic)
+                IPInterfaceProperties ipProperties = adapter.GetIPProperties();
+                UnicastIPAddressInformationCollection unicastAddresses = ipProperties.UnicastAddresses;
+                foreach (UnicastIPAddressInformation addressInfo in unicastAddresses)
                 {
-                    if (xq.Address.AddressFamily == AddressFamily.InterNetwork)
+                    if (addressInfo.Address.AddressFamily == AddressFamily.InterNetwork)
                     {
-                        Debug.WriteLine("Ip Address .......... : {" + xq.Address.ToString() + "}");
-                        string tStr = xq.Address.ToString();
-                        if (tStr == "127.0.0.1")
+                        Debug.WriteLine("Ip Address .......... : {" + addressInfo.Address.ToString() + "}");
+                        string ip = addressInfo.Address.ToString();
+                        if (ip == "127.0.0.1")
                         {
                             continue;
                         }
-                        nci.IPv4List.Add(tStr);
+                        nci.IPv4List.Add(ip);
                     }
                 }
                 Debug.WriteLine("");
@@ -84,30 +84,30 @@ namespace MyLib2018
             foreach (NetworkInterface adapter in nics)
             {
 
-                string cmpCurSS1 = @"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}\" + adapter.Id + "\\Connection";
-                RegistryKey lnms = Registry.LocalMachine.OpenSubKey(cmpCurSS1, false);
-                if (lnms != null)
+                string connectionKeyPath = @"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}\" + adapter.Id + "\\Connection";
+                RegistryKey connectionKey = Registry.LocalMachine.OpenSubKey(connectionKeyPath, false);
+                if (connectionKey != null)
                 {
-                    string fPnpInstanceID = lnms.GetValue("PnpInstanceID", "").ToString();
-                    int fMediaSubType = Convert.ToInt32(lnms.GetValue("MediaSubType", 0));
+                    string fPnpInstanceID = connectionKey.GetValue("PnpInstanceID", "").ToString();
+                    int fMediaSubType = Convert.ToInt32(connectionKey.GetValue("MediaSubType", 0));
 
                     if ((fPnpInstanceID.Length > 3 && fPnpInstanceID.Substring(0, 3) == "PCI") || fPnpInstanceID.ToUpper().Contains("COMPOSITEBUS"))
                     {
 
-                        IPInterfaceProperties properties2 = adapter.GetIPProperties();
+                        IPInterfaceProperties ipProperties = adapter.GetIPProperties();
 
-                        UnicastIPAddressInformationCollection uipaic = properties2.UnicastAddresses;
-                        foreach (UnicastIPAddressInformation xq in uipaic)
+                        UnicastIPAddressInformationCollection unicastAddresses = ipProperties.UnicastAddresses;
+                        foreach (UnicastIPAddressInformation addressInfo in unicastAddresses)
                         {
-                            if (xq.Address.AddressFamily == AddressFamily.InterNetwork)
+                            if (addressInfo.Address.AddressFamily == AddressFamily.InterNetwork)
                             {
                                 //获取ip v4
 
-                                sList.Add(xq.Address.ToString());
+                                sList.Add(addressInfo.Address.ToString());
                             }
                         }
                     }
-                    lnms.Close();
+                    connectionKey.Close();
                 }
             }
             return sList;

@@ -68,11 +68,11 @@ namespace MyLib2018
             //需要操作的目录名
             string valCtl = "";
 
-            RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject3 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey subKey = currentUser.OpenSubKey(@"SOFTWARE\" + keyName, true);
             try
             {
-                valCtl = threeProject3.GetValue(keyName).ToString();
+                valCtl = subKey.GetValue(keyName).ToString();
             }
             catch
             {
@@ -87,8 +87,8 @@ namespace MyLib2018
         public void CreateKey(string keyName)
         {
             //需要操作目录名，如果不存在会创建
-            RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject2 = localMachine.CreateSubKey(@"SOFTWARE\" + keyName);
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey subKey = currentUser.CreateSubKey(@"SOFTWARE\" + keyName);
 
         }
         /// <summary>
@@ -101,10 +101,10 @@ namespace MyLib2018
         {
 
             //需要操作的目录名
-            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey currentUser = Registry.CurrentUser;
             //打开已有目录
-            RegistryKey threeProject2 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
-            threeProject2.SetValue(name, tovalue);
+            RegistryKey subKey = currentUser.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            subKey.SetValue(name, tovalue);
         }
         /// <summary>
         /// 读取指定键的值
@@ -115,13 +115,13 @@ namespace MyLib2018
         public object ReadRegedit(string keyName, string name)
         {
             //需要操作的目录名
-            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey currentUser = Registry.CurrentUser;
             //打开已有目录
-            RegistryKey threeProject3 = localMachine.OpenSubKey(@"SOFTWARE\" + keyName, true);
-            if (threeProject3 == null)
+            RegistryKey subKey = currentUser.OpenSubKey(@"SOFTWARE\" + keyName, true);
+            if (subKey == null)
                 return null;
             else
-                return threeProject3.GetValue(name);
+                return subKey.GetValue(name);
         }
 
         /// <summary>
@@ -131,11 +131,11 @@ namespace MyLib2018
         public void DeleteKey(string keyName)
         {
             //需要操作的目录名
-            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey currentUser = Registry.CurrentUser;
 
             try
             {
-                localMachine.DeleteSubKey(@"SOFTWARE\" + keyName);
+                currentUser.DeleteSubKey(@"SOFTWARE\" + keyName);
             }
             catch { }
 
@@ -169,13 +169,13 @@ namespace MyLib2018
         public void WTRegedit(string name, string tovalue)
         {
             //需要操作的目录名，如果不存在会创建
-            RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject1 = localMachine.CreateSubKey(regListPath);
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey regListKey = currentUser.CreateSubKey(regListPath);
             
-            RegistryKey run = threeProject1.CreateSubKey(folderName);
+            RegistryKey run = regListKey.CreateSubKey(folderName);
             run.SetValue(name, tovalue);
             run.Close();
-            threeProject1.Close();
+            regListKey.Close();
         }
 
 
@@ -184,10 +184,10 @@ namespace MyLib2018
         {
             //需要操作的目录名
             string valCtl = "";
-            RegistryKey localMachine = Registry.CurrentUser;
+            RegistryKey currentUser = Registry.CurrentUser;
 
-            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
+            RegistryKey regListKey = currentUser.OpenSubKey(regListPath, true);
+            RegistryKey run = regListKey?.OpenSubKey(folderName, true);
             try
             {
                 valCtl = run.GetValue(name).ToString();
@@ -204,9 +204,9 @@ namespace MyLib2018
         {
             string[] subkeyNames;
             //需要操作的目录名
-            RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey regListKey = currentUser.OpenSubKey(regListPath, true);
+            RegistryKey run = regListKey?.OpenSubKey(folderName, true);
             if (run == null)
                 return;
             
@@ -227,14 +227,14 @@ namespace MyLib2018
         /// <returns></returns>
         public bool IsRegeditExit(string name)
         {
-            bool _exit = false;
+            bool exist = false;
             string[] subkeyNames;
 
-            RegistryKey localMachine = Registry.CurrentUser;
-            RegistryKey threeProject1 = localMachine.OpenSubKey(regListPath, true);
-            RegistryKey run = threeProject1?.OpenSubKey(folderName, true);
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey regListKey = currentUser.OpenSubKey(regListPath, true);
+            RegistryKey run = regListKey?.OpenSubKey(folderName, true);
             if (run == null)
-                return _exit;
+                return exist;
 
 
             subkeyNames = run.GetValueNames();//取得该项下所有值名的数组
@@ -246,11 +246,11 @@ namespace MyLib2018
                 Console.WriteLine("在判断函数里打印读到的键值:" + keyName);
                 if (keyName == name)
                 {
-                    _exit = true;
-                    return _exit;
+                    exist = true;
+                    return exist;
                 }
             }
-            return _exit;
+            return exist;
         }
 
         #endregion

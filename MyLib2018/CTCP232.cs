@@ -38,8 +38,8 @@ namespace MyLib2018
             {
                 if (sni.Description == nci.adapter.Description)
                 {
-                    string str3 = nci.adapter.GetPhysicalAddress;
-                    returnStr = (str3.Substring(0, 2) + ":" + str3.Substring(2, 2) + ":" + str3.Substring(4, 2) + ":" + str3.Substring(6, 2) + ":" + str3.Substring(8, 2) + ":" + str3.Substring(10, 2)).ToString();
+                    string physicalAddress = nci.adapter.GetPhysicalAddress;
+                    returnStr = (physicalAddress.Substring(0, 2) + ":" + physicalAddress.Substring(2, 2) + ":" + physicalAddress.Substring(4, 2) + ":" + physicalAddress.Substring(6, 2) + ":" + physicalAddress.Substring(8, 2) + ":" + physicalAddress.Substring(10, 2)).ToString();
                     break;
                 }
             }
@@ -91,13 +91,13 @@ namespace MyLib2018
         }
         public static void ClientRecThread()
         {
-            IPEndPoint anyIP = new IPEndPoint(IPAddress.Any, 0);
+            IPEndPoint remotePoint = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
                 byte[] recData = null;
                 try
                 {
-                    recData = udp.Receive(ref anyIP);
+                    recData = udp.Receive(ref remotePoint);
                 }
                 catch (SocketException)
                 {
@@ -112,9 +112,9 @@ namespace MyLib2018
                 {
                     if (recCmd.Contains("OK\r\n"))
                     {
-                        AskRadioAT(recCmd, revMac, anyIP.Address.ToString());
+                        AskRadioAT(recCmd, revMac, remotePoint.Address.ToString());
                         Thread.Sleep(10);
-                        GetDeviceName(revMac, anyIP.Address.ToString());
+                        GetDeviceName(revMac, remotePoint.Address.ToString());
                     }
                     //"<48:D2:24:02:76:BB>,<80:A5:89:D9:55:82>,+NAME:702_数字DI模块_433\r\n        ";
                     else if (recCmd.Contains("+NAME:"))
@@ -129,7 +129,7 @@ namespace MyLib2018
                 }
                 else
                 {
-                    ProssData(revMac, anyIP.Address.ToString(), recCmd);
+                    ProssData(revMac, remotePoint.Address.ToString(), recCmd);
                 }
             }
         }
@@ -589,9 +589,9 @@ namespace MyLib2018
                 DisplayMsg("      " + recCmd.Substring(recCmd.IndexOf(',') + 1, recCmd.Length - (recCmd.IndexOf(',') + 1)));
             if (recCmd.Contains(JudgeStr))
             {
-                string getValSTr = GetStringVal(recCmd);
+                string getValStr = GetStringVal(recCmd);
                 if (showDisplay != null)
-                    showDisplay(getValSTr);
+                    showDisplay(getValStr);
             }
             else
             {

@@ -22,8 +22,8 @@ namespace MyLib2018
         /// <param name="dirName"></param>
         public void CreateDir(string dirName)
         {
-            DirectoryInfo m = new DirectoryInfo(dirName);
-            if (!m.Exists) m.Create();
+            DirectoryInfo dir = new DirectoryInfo(dirName);
+            if (!dir.Exists) dir.Create();
         }
         public delegate T String2T(string str);
         public String2T String2TClass = null;//数据结构转换方法 从内容行分解为收藏数据 
@@ -72,15 +72,15 @@ namespace MyLib2018
         /// </summary>
         public void WriteFile()
         {
-            string[] ss = new string[tList.Count + 1];
-            ss[0] = titles;
+            string[] lines = new string[tList.Count + 1];
+            lines[0] = titles;
 
             for (int i = 1; i <= tList.Count; i++)
             {
-                ss[i] = TClass2String(tList[i - 1]);
+                lines[i] = TClass2String(tList[i - 1]);
             }
 
-            File.WriteAllLines(_filePath, FirstRead ? ss : ss.Skip(1));
+            File.WriteAllLines(_filePath, FirstRead ? lines : lines.Skip(1));
         }
 
     }

@@ -218,7 +218,7 @@ namespace MyLib2018
         /// </summary>
         public static void ClientRecThread()
         {
-            IPEndPoint ipep1 = new IPEndPoint(IPAddress.Any, 0);
+            IPEndPoint remotePoint = new IPEndPoint(IPAddress.Any, 0);
 
             while (true)
             {               
@@ -228,7 +228,7 @@ namespace MyLib2018
                 // 接收数据
                 try
                 {
-                    recBuff = udp.Receive(ref ipep1);
+                    recBuff = udp.Receive(ref remotePoint);
                 }
                 catch
                 {
@@ -284,9 +284,9 @@ namespace MyLib2018
                         if (strBuf.Contains("OK\r\n"))
                         {
                             SelectCardInfo = NetCardTemp;
-                            AskRadioAT(strBuf, MAC, ipep1.Address.ToString(), encryptyEN);
+                            AskRadioAT(strBuf, MAC, remotePoint.Address.ToString(), encryptyEN);
                             Thread.Sleep(100);
-                            SendGetCmd(MAC, ipep1.Address.ToString(), "AT+VER=?\r\n", enExeStatus.RADIO, encryptyEN);
+                            SendGetCmd(MAC, remotePoint.Address.ToString(), "AT+VER=?\r\n", enExeStatus.RADIO, encryptyEN);
                         }
                         else if (strBuf.Contains("+VER:"))
                         {
@@ -294,19 +294,19 @@ namespace MyLib2018
                             if (strBuf.Contains("BOOT"))
                                 ShowdgvDeviceList?.Invoke(MAC);
                             Thread.Sleep(100);
-                            SendGetCmd(MAC, ipep1.Address.ToString(), "AT+NAME=?\r\n", enExeStatus.RADIO, encryptyEN);        
+                            SendGetCmd(MAC, remotePoint.Address.ToString(), "AT+NAME=?\r\n", enExeStatus.RADIO, encryptyEN);        
                         }
                         else if (strBuf.Contains("+NAME:"))
                         {
                             UpdateDeviceNameInfo(MAC, GetString(strBuf));
                             Thread.Sleep(100);
-                            SendGetCmd(MAC, ipep1.Address.ToString(), "AT+LINKSTAT=?\r\n", enExeStatus.RADIO, encryptyEN);    
+                            SendGetCmd(MAC, remotePoint.Address.ToString(), "AT+LINKSTAT=?\r\n", enExeStatus.RADIO, encryptyEN);    
                         }
                         else if (strBuf.Contains("+LINKSTAT:"))
                         {
                             UpdateDeviceLinkStatInfo(MAC, GetString(strBuf));
                             Thread.Sleep(100);
-                            SendGetCmd(MAC, ipep1.Address.ToString(), "AT+INTERFACE=?\r\n", enExeStatus.RADIO, encryptyEN);
+                            SendGetCmd(MAC, remotePoint.Address.ToString(), "AT+INTERFACE=?\r\n", enExeStatus.RADIO, encryptyEN);
 
                         }
                         else if (strBuf.Contains("+INTERFACE:"))
@@ -334,7 +334,7 @@ namespace MyLib2018
                             if (str == null || str == "")
                                 continue;
                             strBuf = str + "\n";
-                            ProssData(MAC, ipep1.Address.ToString(), strBuf, encryptyEN);
+                            ProssData(MAC, remotePoint.Address.ToString(), strBuf, encryptyEN);
                         }
                     }
                     catch
@@ -648,7 +648,7 @@ namespace MyLib2018
                     {
                         ShowState2Windows(EState.LinkAgeReadEnd);// "读取联动控制参数完成！";
                         string[] tempString3 = recCmd.Split(new char[] { '+' })[1].Split(new char[] { ':' });
-                        string ongPortNum = tempString3[0].Substring(7, tempString3[0].Length - 7);
+                        string portNum = tempString3[0].Substring(7, tempString3[0].Length - 7);
                         string linkCmd = "";
                         if(tempString3[1].Contains("\r\n"))
                         {
@@ -657,7 +657,7 @@ namespace MyLib2018
                         {
                             linkCmd = tempString3[1].Substring(0, tempString3[1].Length - 1);
                         }                      
-                        SetGetLinkAge(ongPortNum + "," + linkCmd);
+                        SetGetLinkAge(portNum + "," + linkCmd);
                     }
                     break;
 

@@ -142,16 +142,16 @@ namespace MyLib2018
             int last_len_cnt = 0;
             while (true)
             {
-                double delyms = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
-                if (delyms < 20)
+                double delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
+                if (delayMs < 20)
                 {
-                    delyms = 20;
+                    delayMs = 20;
                 }
                 try
                 {                    
                     while (sp.BytesToRead == 0)
                     {
-                        System.Threading.Thread.Sleep((int)delyms);
+                        System.Threading.Thread.Sleep((int)delayMs);
                         ReceiveTimeout();
                     }
                 }
@@ -170,7 +170,7 @@ namespace MyLib2018
                     {
                         last_len = i;
                         i = sp.BytesToRead;
-                        System.Threading.Thread.Sleep((int)delyms);
+                        System.Threading.Thread.Sleep((int)delayMs);
                         if (last_len == i)
                         {
                             last_len_cnt++;
@@ -301,15 +301,15 @@ namespace MyLib2018
         private void AutoReadLinkStatThread()
         {
             int queryCnt = 0;
-            int queryCnt1 = 0;
+            int tickCnt = 0;
             Thread.Sleep(2000);
             while (queryLinkState == 1)
             {
                 System.Threading.Thread.Sleep(100);     //100ms查一次
-                queryCnt1++;
-                if (queryCnt1 < 10)                       //没到1s不查询
+                tickCnt++;
+                if (tickCnt < 10)                       //没到1s不查询
                     continue;
-                queryCnt1 = 0;
+                tickCnt = 0;
                 queryCnt++;
                 if (queryCnt > 30)        //30次超时(30s后不查询)
                 {

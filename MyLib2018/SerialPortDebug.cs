@@ -21,9 +21,9 @@ namespace MyLib2018
         {
         }
 
-        public SerialPortDebug(string portName, int portBaund, int dataBit, System.IO.Ports.StopBits stopBit, System.IO.Ports.Parity parity)
+        public SerialPortDebug(string portName, int portBaud, int dataBit, System.IO.Ports.StopBits stopBit, System.IO.Ports.Parity parity)
         {
-            SetSerialPortParam(portName, portBaund, dataBit, stopBit, parity);
+            SetSerialPortParam(portName, portBaud, dataBit, stopBit, parity);
         }
 
         //析构
@@ -151,10 +151,10 @@ namespace MyLib2018
             int last_len_cnt = 0;
             while (true)
             {
-                double delyms = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
-                if (delyms < 1)
+                double delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
+                if (delayMs < 1)
                 {
-                    delyms = 1;
+                    delayMs = 1;
                 }
                 try
                 {
@@ -166,7 +166,7 @@ namespace MyLib2018
                 }
                 catch
                 {
-                    System.Threading.Thread.Sleep((int)delyms);
+                    System.Threading.Thread.Sleep((int)delayMs);
                     continue;
                 }
 
@@ -179,7 +179,7 @@ namespace MyLib2018
                     {
                         last_len = i;
                         i = sp.BytesToRead;
-                        System.Threading.Thread.Sleep((int)delyms);
+                        System.Threading.Thread.Sleep((int)delayMs);
                         if (last_len == i)
                         {
                             last_len_cnt++;
@@ -194,7 +194,7 @@ namespace MyLib2018
                 }
                 catch
                 {
-                    System.Threading.Thread.Sleep((int)delyms);
+                    System.Threading.Thread.Sleep((int)delayMs);
                     continue;
                 }
                 byte[] buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)

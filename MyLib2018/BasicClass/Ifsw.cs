@@ -17,11 +17,11 @@ namespace MyLib2018.BasicClass
         /// </summary>
         private bool showFlag = false;
         public bool ShowFlag { get => showFlag; set => showFlag = value; }
-        private int num = 0;
+        private int groupId = 0;
         /// <summary>
         /// 所属控制器编号
         /// </summary>
-        public int GroupId { get => num; set => num = value; }
+        public int GroupId { get => groupId; set => groupId = value; }
         /// <summary>
         /// 预约开始日期和时间
         /// </summary>

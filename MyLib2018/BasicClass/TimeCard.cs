@@ -7,10 +7,10 @@ namespace MyLib2018.BasicClass
 {
     public class TimeCard
     {
-        private int num = 0;
-        public int GroupId { get=>num; set=>num=value; }
-        private bool displayFlsg = false;
-        public bool DisplayFlag { get => displayFlsg; set => displayFlsg = value; }
+        private int groupId = 0;
+        public int GroupId { get=>groupId; set=>groupId=value; }
+        private bool displayFlag = false;
+        public bool DisplayFlag { get => displayFlag; set => displayFlag = value; }
 
         private bool enabled = false;
         /// <summary>

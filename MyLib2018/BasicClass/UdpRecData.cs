@@ -37,17 +37,17 @@ namespace MyLib2018.BasicClass
             }
         }
 
-        private DateTime dt = new DateTime();
+        private DateTime startTime = new DateTime();
         public void SetTime()
         {
-            dt = DateTime.Now;
+            startTime = DateTime.Now;
         }
         public bool TimeoutFlag
         {
             get
             {
                 bool flag = false;
-                if ((DateTime.Now-dt).TotalMilliseconds>1000)
+                if ((DateTime.Now-startTime).TotalMilliseconds>1000)
                     flag = true;
 
                 return flag;

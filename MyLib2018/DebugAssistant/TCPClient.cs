@@ -19,7 +19,7 @@ namespace MyLib2018.DebugAssistant
         /// <summary>
         /// 接收数据线程
         /// </summary>
-        private Thread ReceviceThread = null;
+        private Thread ReceiveThread = null;
         /// <summary>
         /// 连接服务器
         /// </summary>
@@ -61,16 +61,16 @@ namespace MyLib2018.DebugAssistant
             IPAddress serverIp = IPAddress.Parse(ip);
             IPEndPoint serverEp = new IPEndPoint(serverIp, port);
             ClientSocket.Connect(serverEp);
-            ReceviceThread = new Thread(Recevice);
-            ReceviceThread.IsBackground = true;
-            ReceviceThread.Start(ClientSocket);
+            ReceiveThread = new Thread(Receive);
+            ReceiveThread.IsBackground = true;
+            ReceiveThread.Start(ClientSocket);
         }
 
         /// <summary>
         /// 接收数据的方法
         /// </summary>
         /// <param name="obj"></param>
-        private void Recevice(object obj)
+        private void Receive(object obj)
         {
             Socket client = obj as Socket;
             while (RunFlag)
@@ -78,16 +78,16 @@ namespace MyLib2018.DebugAssistant
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int m_recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
                     // 当从客户端发来的数据为空（或连接出错）时，跳出循环  
-                    if (m_recSize <= 0)
+                    if (recSize <= 0)
                     {
                         return;
                     }
                     // 数据正常时  
-                    byte[] buf = new byte[m_recSize];
-                    Array.Copy(recBuf, buf, m_recSize);
-                    ReceiveCount += m_recSize;
+                    byte[] buf = new byte[recSize];
+                    Array.Copy(recBuf, buf, recSize);
+                    ReceiveCount += recSize;
                     ShowReceiveCount?.Invoke(ReceiveCount);
                     string[] strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
                     IpPortMsgShow(strIpAndPort[0], Convert.ToInt32(strIpAndPort[1]), buf);
@@ -107,10 +107,10 @@ namespace MyLib2018.DebugAssistant
                 ClientSocket.Close();
                 ClientSocket = null;
             }
-            if (ReceviceThread != null)
+            if (ReceiveThread != null)
             {
-                ReceviceThread.Abort();
-                ReceviceThread = null;
+                ReceiveThread.Abort();
+                ReceiveThread = null;
             }
         }
 

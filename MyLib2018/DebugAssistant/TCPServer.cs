@@ -85,7 +85,7 @@ namespace MyLib2018.DebugAssistant
         /// 拆卸ip地址和端口用于客户端的socket赋值
         /// </summary>
         /// <param name="ipPort"></param>
-        private string[] DismantlingIpnPort(string ipPort)
+        private string[] SplitIpAndPort(string ipPort)
         {
             string[] str = ipPort.Split(':');
             return str;
@@ -163,7 +163,7 @@ namespace MyLib2018.DebugAssistant
         /// </summary>
         /// <param name="ip"></param>
         /// <param name="th"></param>
-        private void ModityClientThread(string ip, Thread th)
+        private void ModifyClientThread(string ip, Thread th)
         {
             if (dicClientThread.Keys.Contains(ip))
             {
@@ -192,14 +192,14 @@ namespace MyLib2018.DebugAssistant
                 {
                     continue;
                 }
-                string[] strIpAndPort = DismantlingIpnPort(client.RemoteEndPoint.ToString());
+                string[] strIpAndPort = SplitIpAndPort(client.RemoteEndPoint.ToString());
                 ModifyClient(strIpAndPort[0], client);
 
                 //创建线程，接收当前客户端消息
                 Thread acceptThread = new Thread(this.ClientReceiveBufThread);
                 acceptThread.IsBackground = true;
                 acceptThread.Start(client);
-                ModityClientThread(strIpAndPort[0], acceptThread);
+                ModifyClientThread(strIpAndPort[0], acceptThread);
                 ShowIp2ComboBox(dicClient);
             }
         }
@@ -216,9 +216,9 @@ namespace MyLib2018.DebugAssistant
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int m_recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
                     // 当从客户端发来的数据为零（或连接出错）时，删除该客户端
-                    if (m_recSize <= 0)
+                    if (recSize <= 0)
                     {
                         RemoveClient(strIpAndPort[0]);
                         RemoveIp2ComboBox(strIpAndPort[0]);
@@ -226,9 +226,9 @@ namespace MyLib2018.DebugAssistant
                         return;
                     }
                     // 数据正常时
-                    byte[] buf = new byte[m_recSize];
-                    Array.Copy(recBuf, buf, m_recSize);
-                    ReceiveCount += m_recSize;
+                    byte[] buf = new byte[recSize];
+                    Array.Copy(recBuf, buf, recSize);
+                    ReceiveCount += recSize;
                     ShowReceiveCount?.Invoke(ReceiveCount);
                     IpPortMsgShow(strIpAndPort[0], Convert.ToInt32(strIpAndPort[1]), buf);
                 }

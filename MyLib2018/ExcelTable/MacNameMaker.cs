@@ -15,7 +15,7 @@ namespace MyLib2018.ExcelTable
         {
             CreateDir(dirName);
             csvCtl = new CsvCtl<RelayBody>("./configdata/configdata.csv");
-            csvCtl.titles = InitTiles();
+            csvCtl.titles = InitTitles();
             csvCtl.FirstRead = true;
             csvCtl.TitleProssces = new CsvCtl<RelayBody>.StringProssces(TitleProssces);
             csvCtl.String2TClass = new CsvCtl<RelayBody>.String2T(String2TClass);
@@ -63,29 +63,29 @@ namespace MyLib2018.ExcelTable
 
         public void ModifyRelayBody(RelayBody body)
         {
-            List<RelayBody> bodyes = csvCtl.tList.Where(o => o.Mac == body.Mac).ToList();
-            if (bodyes.Count == 0)
+            List<RelayBody> bodies = csvCtl.tList.Where(o => o.Mac == body.Mac).ToList();
+            if (bodies.Count == 0)
             {
                 body.Id = csvCtl.tList.Count + 1;
                 csvCtl.tList.Add(body);
             }
             else
             {
-                bodyes[0].ModifyDate = DateTime.Now;
-                bodyes[0].Name = body.Name;
-                bodyes[0].OutputNum = body.OutputNum;
-                bodyes[0].InputNum = body.InputNum;
+                bodies[0].ModifyDate = DateTime.Now;
+                bodies[0].Name = body.Name;
+                bodies[0].OutputNum = body.OutputNum;
+                bodies[0].InputNum = body.InputNum;
             }
             csvCtl.WriteFile();
         }
 
         private void CreateDir(string dirName)
         {
-            DirectoryInfo df = new DirectoryInfo(dirName);
-            if (df.Exists == false)
-                df.Create();
+            DirectoryInfo dir = new DirectoryInfo(dirName);
+            if (dir.Exists == false)
+                dir.Create();
         }
-        private string InitTiles()
+        private string InitTitles()
         {
             return "序号,创建日期,修改日期,MAC地址,设备名称,Do通道数,Di通道数";
         }
