@@ -75,15 +75,13 @@ namespace MyLib2018
 
             ICryptoTransform cTransform = rm.CreateEncryptor();
             Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            return resultArray;
         }
 
         public static byte[] AESEncrypt2(byte[] bytes, string key)
         {
 
             Byte[] keyArray = Encoding.UTF8.GetBytes(key);
-
-            Byte[] toEncryptArray = bytes;
 
             RijndaelManaged rm = new RijndaelManaged
             {
@@ -94,16 +92,13 @@ namespace MyLib2018
             };
 
             ICryptoTransform cTransform = rm.CreateEncryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-            return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(bytes, 0, bytes.Length);
+            return resultArray;
         }
 
         public static string AESDecrypt2(byte[] encryptArr, string key)
         {
             Byte[] keyArray = Encoding.UTF8.GetBytes(key);
-
-            Byte[] toDecryptArray = new byte[encryptArr.Length];
-            Array.Copy(encryptArr, toDecryptArray, encryptArr.Length);
 
             RijndaelManaged rm = new RijndaelManaged
             {
@@ -115,7 +110,7 @@ namespace MyLib2018
             };
 
             ICryptoTransform cTransform = rm.CreateDecryptor();
-            Byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
+            Byte[] resultArray = cTransform.TransformFinalBlock(encryptArr, 0, encryptArr.Length);
             return Encoding.UTF8.GetString(resultArray).TrimEnd('\0');  // 去掉零填充
 
 

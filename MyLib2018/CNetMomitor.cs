@@ -321,8 +321,8 @@ namespace MyLib2018
         public static void ReadTimeSw(string atCmd = null)
         {
             timeSwCh = 1;
-            if(atCmd == null) SendGetCmd(CNetMomitor._currSelectMac, CNetMomitor._radioIP, "AT+TIMESW=" + CNetMomitor.timeSwCh.ToString() + ",1?\r\n", BasicEnum.enExeStatus.GETTIMESWASK);
-            else SendGetCmd(CNetMomitor._currSelectMac, CNetMomitor._radioIP, "AT+TIMESW=" + CNetMomitor.timeSwCh.ToString() + ",3?\r\n", BasicEnum.enExeStatus.GETTIMESW2ASK);
+            if(atCmd == null) SendGetCmd(_currSelectMac, _radioIP, "AT+TIMESW=" + timeSwCh.ToString() + ",1?\r\n", BasicEnum.enExeStatus.GETTIMESWASK);
+            else SendGetCmd(_currSelectMac, _radioIP, "AT+TIMESW=" + timeSwCh.ToString() + ",3?\r\n", BasicEnum.enExeStatus.GETTIMESW2ASK);
         }
 
         public static void AskRadioAT(string recCmd, string mac, string ip)

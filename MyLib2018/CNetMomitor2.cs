@@ -374,12 +374,10 @@ namespace MyLib2018
             ClearTimeRead();
 
 
-            IPEndPoint remoteEP;
-            remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
+            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
             exeStatus = BasicEnum.enExeStatus.RADIO;
 
-            string atCmd;
-            atCmd = "<00:00:00:00:00:00>,<" + GetLocalMAC(csni) + ">,AT\r\n";
+            string atCmd = "<00:00:00:00:00:00>,<" + GetLocalMAC(csni) + ">,AT\r\n";
             byte[] bData = MyConvert.StringToByteArray(atCmd);
             udp.Send(bData, bData.Length, remoteEP);
         }
@@ -415,11 +413,9 @@ namespace MyLib2018
         public static void GetDeviceName(string mac, string ip)
         {
 
-            IPEndPoint remoteEP;
-            remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
+            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
 
-            string atCmd;
-            atCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+NAME=?\r\n";
+            string atCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+NAME=?\r\n";
 
             byte[] bData = MyConvert.StringToByteArray(atCmd);
             udp.Send(bData, bData.Length, remoteEP);
@@ -471,11 +467,9 @@ namespace MyLib2018
         public static void SendGetCmd(string mac, string ip, string atCmd, MyLib2018.BasicEnum.enExeStatus stat)
         {
 
-            IPEndPoint remoteEP;
-            remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
+            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
 
-            string getCmd;
-            getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">," + atCmd;
+            string getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">," + atCmd;
 
             byte[] bData = MyConvert.StringToByteArray(getCmd);
 
@@ -520,11 +514,9 @@ namespace MyLib2018
         {
             exeStatus = stat;
 
-            IPEndPoint remoteEP;
-            remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
+            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
 
-            string getCmd;
-            getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+" + atCmd + "=" + getParam() + "\r\n";
+            string getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+" + atCmd + "=" + getParam() + "\r\n";
 
             byte[] bData = MyConvert.StringToByteArray(getCmd);
 
@@ -538,11 +530,9 @@ namespace MyLib2018
         {
             exeStatus = stat;
 
-            IPEndPoint remoteEP;
-            remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
+            IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(_radioIP), 5000);
 
-            string getCmd;
-            getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+" + atCmd + "=" + getParam(action) + "\r\n";
+            string getCmd = "<" + mac + ">,<" + GetLocalMAC(csni) + ">,AT+" + atCmd + "=" + getParam(action) + "\r\n";
 
             byte[] bData = MyConvert.StringToByteArray(getCmd);
 

@@ -9,9 +9,9 @@ namespace MyLib2018
             {
                 for (int j = 0; j < 8; j++)
                 {
-                    if ((((crc >> 31) & 1) != ((data[i] >> (7 - j)) & 1)))
+                    if (((crc >> 31) & 1) != ((data[i] >> (7 - j)) & 1))
                     {
-                        crc = (((crc) << 1) ^ (0x04C11DB7));
+                        crc = (crc << 1) ^ 0x04C11DB7;
                     }
                     else
                     {
@@ -19,7 +19,7 @@ namespace MyLib2018
                     }
                 }
             }
-            return (uint)((crc) ^ (0x00000000U));
+            return crc ^ 0x00000000U;
         }
 
        

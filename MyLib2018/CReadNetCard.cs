@@ -43,7 +43,7 @@ namespace MyLib2018
                     connectionKey.Close();
                 }
                 nci.adapter.Id = adapter.Id;
-                nci.adapter.Name = adapter.Name.ToString();
+                nci.adapter.Name = adapter.Name;
                 nci.adapter.Description = adapter.Description;
                 nci.adapter.NetworkInterfaceType = adapter.NetworkInterfaceType.ToString();
                 nci.adapter.IsReceiveOnly = adapter.IsReceiveOnly.ToString();

@@ -39,7 +39,7 @@ namespace MyLib2018
                 if (sni.Description == nci.adapter.Description)
                 {
                     string physicalAddress = nci.adapter.GetPhysicalAddress;
-                    returnStr = (physicalAddress.Substring(0, 2) + ":" + physicalAddress.Substring(2, 2) + ":" + physicalAddress.Substring(4, 2) + ":" + physicalAddress.Substring(6, 2) + ":" + physicalAddress.Substring(8, 2) + ":" + physicalAddress.Substring(10, 2)).ToString();
+                    returnStr = physicalAddress.Substring(0, 2) + ":" + physicalAddress.Substring(2, 2) + ":" + physicalAddress.Substring(4, 2) + ":" + physicalAddress.Substring(6, 2) + ":" + physicalAddress.Substring(8, 2) + ":" + physicalAddress.Substring(10, 2);
                     break;
                 }
             }

@@ -21,7 +21,7 @@ namespace MyLib2018
         {
             WriteEnd = false;
             ResetWriteTimeOutCount();
-            Thread TimeOutThread = new Thread(new ThreadStart(WriteTimeOutCheckThread));
+            Thread TimeOutThread = new Thread(WriteTimeOutCheckThread);
             TimeOutThread.IsBackground = true;
             TimeOutThread.Start();
         }
@@ -59,7 +59,7 @@ namespace MyLib2018
         // 启动升级超时
         public static void StartUpgradeTimeOutThread()
         {
-            Thread TimeOutThread = new Thread(new ThreadStart(UpgradeTimeOutThread));
+            Thread TimeOutThread = new Thread(UpgradeTimeOutThread);
             TimeOutThread.IsBackground = true;
             TimeOutThread.Start();
         }
@@ -173,8 +173,7 @@ namespace MyLib2018
         }
         public static string GetStringVal(string recCmd)
         {
-            string tempStr;
-            tempStr = recCmd.Substring(recCmd.IndexOf('+'));
+            string tempStr = recCmd.Substring(recCmd.IndexOf('+'));
             tempStr = tempStr.Substring(tempStr.IndexOf(':') + 1,
                                         tempStr.IndexOf('\r') - tempStr.IndexOf(':') - 1);
             return tempStr;
@@ -863,7 +862,7 @@ namespace MyLib2018
                     string temp = SetGetAesKey(null);
                     if (temp.Length > 1)
                         temp = temp.Substring(0, 1);
-                    aesEN = temp == "1" ? true : false;
+                    aesEN = temp == "1";
                     UpdateEncryptyEn2dgv?.Invoke(_currSelectMac);
                     RecordRelayBody();
                     SendGetCmd(_currSelectMac, _radioIP, "AT+GATEWAY=?\r\n", enExeStatus.GETGATEWAYASK, aesEN);

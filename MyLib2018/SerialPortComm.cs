@@ -142,7 +142,7 @@ namespace MyLib2018
             int last_len_cnt = 0;
             while (true)
             {
-                double delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
+                int delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
                 if (delayMs < 20)
                 {
                     delayMs = 20;
@@ -151,7 +151,7 @@ namespace MyLib2018
                 {                    
                     while (sp.BytesToRead == 0)
                     {
-                        System.Threading.Thread.Sleep((int)delayMs);
+                        System.Threading.Thread.Sleep(delayMs);
                         ReceiveTimeout();
                     }
                 }
@@ -170,7 +170,7 @@ namespace MyLib2018
                     {
                         last_len = i;
                         i = sp.BytesToRead;
-                        System.Threading.Thread.Sleep((int)delayMs);
+                        System.Threading.Thread.Sleep(delayMs);
                         if (last_len == i)
                         {
                             last_len_cnt++;
@@ -181,7 +181,7 @@ namespace MyLib2018
 
                     int n = sp.BytesToRead;
                     buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)
-                    int nn = sp.Read(buf, 0, n);
+                    sp.Read(buf, 0, n);
                 }
                 catch
                 {

@@ -151,7 +151,7 @@ namespace MyLib2018
             int last_len_cnt = 0;
             while (true)
             {
-                double delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
+                int delayMs = 50000 / sp.BaudRate;    //阻塞间隔根据波特率计算出来
                 if (delayMs < 1)
                 {
                     delayMs = 1;
@@ -166,7 +166,7 @@ namespace MyLib2018
                 }
                 catch
                 {
-                    System.Threading.Thread.Sleep((int)delayMs);
+                    System.Threading.Thread.Sleep(delayMs);
                     continue;
                 }
 
@@ -179,7 +179,7 @@ namespace MyLib2018
                     {
                         last_len = i;
                         i = sp.BytesToRead;
-                        System.Threading.Thread.Sleep((int)delayMs);
+                        System.Threading.Thread.Sleep(delayMs);
                         if (last_len == i)
                         {
                             last_len_cnt++;
@@ -194,7 +194,7 @@ namespace MyLib2018
                 }
                 catch
                 {
-                    System.Threading.Thread.Sleep((int)delayMs);
+                    System.Threading.Thread.Sleep(delayMs);
                     continue;
                 }
                 byte[] buf = new byte[n];   //new一个刚好收完的缓存(解决ReadBufferSize size不同导致的问题)

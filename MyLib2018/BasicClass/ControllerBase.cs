@@ -33,7 +33,7 @@ namespace MyLib2018.BasicClass
                 int flag = week.IndexOf('|');
                 if (flag > 0)
                 {
-                    return week.Split('|').ToArray();
+                    return week.Split('|');
                 }
                 else
                     return new string[] { week };

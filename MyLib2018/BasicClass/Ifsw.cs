@@ -172,7 +172,6 @@ namespace MyLib2018.BasicClass
         }
         private string GetActionStr(string[] arr)
         {
-            string temp = "";
             if (arr.Length == 2 && arr[1] == "1")
                 return "吸合";
             if (arr.Length < 3)

@@ -67,10 +67,7 @@ namespace MyLib2018.BasicClass
 
         public bool WriteIndexEqualReadIndex()
         {
-            if (writeIndex == readIndex && buffer[readIndex] == 0xFF)
-                return true;
-            else
-                return false;
+            return writeIndex == readIndex && buffer[readIndex] == 0xFF;
         }
         public int GetValidIndex()
         {

@@ -44,7 +44,7 @@ namespace MyLib2018.BasicClass
                 int flag = week.IndexOf('|');
                 if(flag >0)
                 {
-                    return week.Split('|').ToArray();
+                    return week.Split('|');
                 }
                 else
                     return new string[] { week};
@@ -97,8 +97,7 @@ namespace MyLib2018.BasicClass
         {
             set
             {
-                string str = value;
-                string[] strArr = str.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] strArr = value.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 
                 this.OutNum = strArr.Length;
                 for(int i =0; i < outNum; i++)

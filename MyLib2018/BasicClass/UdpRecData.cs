@@ -19,7 +19,7 @@ namespace MyLib2018.BasicClass
         }
         public void CopyData(byte[] sourceData)
         {
-            if (this.TimeoutFlag == true)
+            if (this.TimeoutFlag)
             {
                 recBuf = null;
             }
@@ -46,11 +46,7 @@ namespace MyLib2018.BasicClass
         {
             get
             {
-                bool flag = false;
-                if ((DateTime.Now-startTime).TotalMilliseconds>1000)
-                    flag = true;
-
-                return flag;
+                return (DateTime.Now-startTime).TotalMilliseconds>1000;
             }
         }
     }

@@ -43,7 +43,7 @@ namespace MyLib2018.BasicClass
             //当前帧数
             FrameNum = TotalFrameNum;
             //最后一帧长度
-            LastFrameLen = (int)(binData.Length % Upgrade.DATA_BYTE);
+            LastFrameLen = binData.Length % Upgrade.DATA_BYTE;
             if (LastFrameLen == 0)
                 LastFrameLen = Upgrade.DATA_BYTE;
 
@@ -85,9 +85,6 @@ namespace MyLib2018.BasicClass
 
             //剩余帧数
             FrameNum--;
-            byte[] frameNum = new byte[2];
-            frameNum[0] = (byte)(FrameNum >> 8);
-            frameNum[1] = (byte)(FrameNum);
 
             //字节数
             byte[] frameByte = new byte[1];

@@ -17,9 +17,9 @@ namespace MyLib2018.ExcelTable
             csvCtl = new CsvCtl<RelayBody>("./configdata/configdata.csv");
             csvCtl.titles = InitTitles();
             csvCtl.FirstRead = true;
-            csvCtl.TitleProssces = new CsvCtl<RelayBody>.StringProssces(TitleProssces);
-            csvCtl.String2TClass = new CsvCtl<RelayBody>.String2T(String2TClass);
-            csvCtl.TClass2String = new CsvCtl<RelayBody>.T2String(TClass2String);
+            csvCtl.TitleProssces = TitleProssces;
+            csvCtl.String2TClass = String2TClass;
+            csvCtl.TClass2String = TClass2String;
             if (!File.Exists("./configdata/configdata.csv"))
                 csvCtl.WriteFile();
             try

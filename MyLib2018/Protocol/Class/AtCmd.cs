@@ -6,7 +6,7 @@ namespace MyLib2018.Protocol.Class
     public class AtCmd
     {
         private DateTime sendTime = DateTime.Now;
-        public bool TimeoutFlag { get { if ((DateTime.Now - sendTime).TotalMilliseconds > 500) return true; else return false; } }
+        public bool TimeoutFlag { get { return (DateTime.Now - sendTime).TotalMilliseconds > 500; } }
 
         public EAtProceState eAtProce;
     }
