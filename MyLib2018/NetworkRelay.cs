@@ -79,7 +79,7 @@ namespace MyLib2018
                     // 如果是升级过程超时，则重发
                     if (exeStatus == enExeStatus.UpData2)
                     {
-                        if (upgradeBin.ReSendNum < 120)
+                        if (upgradeBin.ReSendNum < Upgrade.MaxReSendNum)
                         {
                             upgradeBin.ReSendNum++;
                             upgradeBin.FrameNum++;
@@ -1199,7 +1199,7 @@ namespace MyLib2018
         /// <returns></returns>
         static private byte[] GetSendBytes(string prefixStr, string sendCmd)
         {
-            byte[] buffPrefix = MyConvert.StringToByteArray("BradaTra");
+            byte[] buffPrefix = MyConvert.StringToByteArray(prefixStr);
             byte[] buffCrypty = AESHelper.AESEncrypt2(sendCmd, aesKey);
             byte[] buff = new byte[buffPrefix.Length + buffCrypty.Length];
             Array.Copy(buffPrefix, buff, buffPrefix.Length);
@@ -1214,7 +1214,7 @@ namespace MyLib2018
         /// <returns></returns>
         static private byte[] GetSendBytes(string prefixStr, byte[] sendCmd)
         {
-            byte[] buffPrefix = MyConvert.StringToByteArray("BradaTra");
+            byte[] buffPrefix = MyConvert.StringToByteArray(prefixStr);
             byte[] buffCrypty = AESHelper.AESEncrypt2(sendCmd, aesKey);
             byte[] buff = new byte[buffPrefix.Length + buffCrypty.Length];
             Array.Copy(buffPrefix, buff, buffPrefix.Length);

@@ -310,7 +310,7 @@ namespace MyLib2018
 
         private static byte[] GetSendBytes(string prefixStr, string sendCmd)
         {
-            byte[] prefix = MyConvert.StringToByteArray("BradaTra");
+            byte[] prefix = MyConvert.StringToByteArray(prefixStr);
             byte[] sendBytes = AESHelper.AESEncrypt2(sendCmd, aesKey);
             byte[] sendBytesRet = new byte[prefix.Length + sendBytes.Length];
             Array.Copy(prefix, sendBytesRet, prefix.Length);
