@@ -30,7 +30,6 @@ namespace MyLib2018.Tests
         static readonly byte[] Pc = { 1, 2, 3, 4, 5, 6 };
         static readonly byte[] Dev = { 0x48, 0xD2, 0x24, 0x02, 0x76, 0xBB };
 
-        // J22
         [Fact]
         public void FrameStructs_MarshalToAndFromTheirPackedLayout()
         {

@@ -43,7 +43,6 @@ namespace MyLib2018.Tests
             return Encoding.ASCII.GetString(buf);
         }
 
-        // J13
         [Fact]
         public void TcpServer_ReceivesCountsAnswersAndDropsAClient()
         {

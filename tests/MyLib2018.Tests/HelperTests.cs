@@ -15,7 +15,6 @@ namespace MyLib2018.Tests
 {
     public class HelperTests
     {
-        // J14
         [Fact]
         public void ReadNetCard_ListsEachCardWithItsIPv4AddressesButLoopback()
         {
@@ -35,7 +34,6 @@ namespace MyLib2018.Tests
             CReadNetCard._nciList.Clear();
         }
 
-        // J15
         [Fact]
         public void RegEditCtl_StoresAValueAndAddsChecksAndDeletesAStartupEntry()
         {
@@ -61,7 +59,6 @@ namespace MyLib2018.Tests
             Assert.Equal("", run.GetRegistData("MyLib2018TestEntry"));
         }
 
-        // J16
         [Fact]
         public void Aes_IsEcbWithZeroPaddingAndRoundTripsTextAndBytes()
         {
@@ -83,14 +80,12 @@ namespace MyLib2018.Tests
             Assert.Equal("模块名称", AESHelper.AESDecrypt(AESHelper.AESEncrypt("模块名称", key), key));
         }
 
-        // J17
         [Fact]
         public void Crc32_GivesTheMsbFirstCrcOfTheCheckString()
         {
             Assert.Equal(0x0376E6E7u, CRC.Crc32(Encoding.ASCII.GetBytes("123456789")));
         }
 
-        // J18
         [Fact]
         public void MacNameMaker_CreatesAddsUpdatesAndReloadsTheCsv()
         {

@@ -9,7 +9,6 @@ namespace MyLib2018.Tests
 {
     public class ModelTests
     {
-        // J19
         [Fact]
         public void Models_ParseAndRenderTheirTexts()
         {
@@ -47,7 +46,6 @@ namespace MyLib2018.Tests
             Assert.False(CheckValue.CheckIntStringValue("12a", 1, 65535));
         }
 
-        // J20
         [Fact]
         public void SerialPortRecvBuffer_ReturnsTheBytesUpToTheFlagAcrossTheEndOfTheRing()
         {
@@ -82,7 +80,6 @@ namespace MyLib2018.Tests
             Assert.Equal(new byte[] { 5 }, rec.RecBuf);
         }
 
-        // J21
         [Fact]
         public void DataGridViewControl_AddsARowAndUpdatesTheRowWhoseKeyMatches()
         {

@@ -62,7 +62,6 @@ namespace MyLib2018.Tests
             return Stand.StartModule(ip, m => { m.Values["MAC"] = "48:D2:24:02:76:BC"; m.Values["AESKEY"] = "1,0000000000000000"; });
         }
 
-        // J2
         [Fact]
         public void Search_FindsAPlainAndAnEncryptedModuleThroughTheLoopbackCard()
         {
@@ -93,7 +92,6 @@ namespace MyLib2018.Tests
             form.Matches(module, chain);
         }
 
-        // J3
         [Fact]
         public void Read_WalksTheChainToWgparamWithEveryValue()
         {
@@ -108,7 +106,6 @@ namespace MyLib2018.Tests
                 ReadAll(module, "127.0.0.2");
         }
 
-        // J4
         [Fact]
         public void Write_LeavesTheFormsValuesInTheModuleAndReadsThemBack()
         {
@@ -166,7 +163,6 @@ namespace MyLib2018.Tests
             Stand.Until(() => form.Shown.Contains("写入参数异常，请使用2.0.5版本的配置软件再试！"), 5);
         }
 
-        // J5
         [Fact]
         public void Upgrade_SendsTheWholeImageAndReadsTheVersionAgain()
         {
@@ -231,7 +227,6 @@ namespace MyLib2018.Tests
             File.Delete(bin);
         }
 
-        // J6
         [Fact]
         public void Replies_TurnIntoTheStateTextsAndAManualCommandIsAnswered()
         {

@@ -53,7 +53,6 @@ namespace MyLib2018.Tests
             return comm;
         }
 
-        // J11
         [Fact]
         public void SerialPortComm_WritesReadsBackAndPollsTheLinkState()
         {
@@ -114,7 +113,6 @@ namespace MyLib2018.Tests
             }
         }
 
-        // J12
         [Fact]
         public void SerialPortDebug_SendsReceivesAndCounts()
         {

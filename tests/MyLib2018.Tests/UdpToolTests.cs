@@ -10,7 +10,6 @@ namespace MyLib2018.Tests
     {
         const string Settings = "DHCP=SetGetDHCP GATEWAY=SetGetGateWay MASK=SetGetMask IP=SetGetIP PINGIP=SetGetPingIP NAME=SetGetName PINGPARAM=SetGetPingParam";
 
-        // J7
         [Fact]
         public void SearchReadWriteAndManualCommand()
         {
@@ -56,7 +55,6 @@ namespace MyLib2018.Tests
             "POWRSTSET=SetGetPowRstSet PINGPARAM=SetGetPingParam TIME=SetGetTime";
         static readonly string[] Chain = { "DHCP", "GATEWAY", "MASK", "IP", "PINGIP1", "PINGIP2", "PINGIP3", "PINGIP4", "PINGIP5", "PINGSTAT", "NAME", "POWRSTSET", "PINGPARAM", "TIME" };
 
-        // J8
         [Fact]
         public void SearchReadWriteAndManualCommand()
         {
@@ -105,7 +103,6 @@ namespace MyLib2018.Tests
             "THEARTDT=SetGetTHearTDT UART=SetGetUART PACKBYTE=SetGetPackByte PACKLEN=SetGetPackLen UHEARTEN=SetGetUheartEn " +
             "UHEARTIM=SetGetUheartIm UHEARTDT=SetGetUhearTDT";
 
-        // J9
         [Fact]
         public void SearchReadWriteAndManualCommand()
         {
@@ -164,7 +161,6 @@ namespace MyLib2018.Tests
             SetTool.CreateRecThread();
         }
 
-        // J10
         [Fact]
         public void SearchReadAndWriteTheIotAndRemotePowerSettings()
         {
