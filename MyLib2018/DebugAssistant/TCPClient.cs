@@ -78,7 +78,7 @@ namespace MyLib2018.DebugAssistant
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out _);
                     // 当从客户端发来的数据为空（或连接出错）时，跳出循环  
                     if (recSize <= 0)
                     {

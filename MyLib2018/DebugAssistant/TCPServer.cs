@@ -87,8 +87,7 @@ namespace MyLib2018.DebugAssistant
         /// <param name="ipPort"></param>
         private string[] SplitIpAndPort(string ipPort)
         {
-            string[] str = ipPort.Split(':');
-            return str;
+            return ipPort.Split(':');
         }
 
         /// <summary>
@@ -216,7 +215,7 @@ namespace MyLib2018.DebugAssistant
                 try
                 {
                     byte[] recBuf = new byte[8192];
-                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out SocketError socketError);
+                    int recSize = client.Receive(recBuf, 0, recBuf.Length, SocketFlags.None, out _);
                     // 当从客户端发来的数据为零（或连接出错）时，删除该客户端
                     if (recSize <= 0)
                     {
