@@ -107,29 +107,29 @@ namespace MyLib2018
                 // "< 00:27:45:00:00:4C>,<48:D2:24:1F:F9:AF>,OK\r\n ";
                 if (recCmd == null || recCmd.Length < 18)
                     continue;
-                string revMac = recCmd.Substring(1, 17);
+                string recMac = recCmd.Substring(1, 17);
                 if (exeStatus == BasicEnum.enExeStatus.RADIO)
                 {
                     if (recCmd.Contains("OK\r\n"))
                     {
-                        AskRadioAT(recCmd, revMac, remotePoint.Address.ToString());
+                        AskRadioAT(recCmd, recMac, remotePoint.Address.ToString());
                         Thread.Sleep(10);
-                        GetDeviceName(revMac, remotePoint.Address.ToString());
+                        GetDeviceName(recMac, remotePoint.Address.ToString());
                     }
                     //"<48:D2:24:02:76:BB>,<80:A5:89:D9:55:82>,+NAME:702_数字DI模块_433\r\n        ";
                     else if (recCmd.Contains("+NAME:"))
                     {
                         Thread.Sleep(10);
-                        AskGetDeviceName(recCmd, revMac);
+                        AskGetDeviceName(recCmd, recMac);
                     }
                     else if (recCmd.Contains("+LINKSTAT:"))
                     {
-                        AskGetLinkStat(recCmd, revMac);
+                        AskGetLinkStat(recCmd, recMac);
                     }
                 }
                 else
                 {
-                    ProssData(revMac, remotePoint.Address.ToString(), recCmd);
+                    ProssData(recMac, remotePoint.Address.ToString(), recCmd);
                 }
             }
         }

@@ -138,7 +138,7 @@ namespace MyLib2018
         public void ReceiveThread()
         {
             int last_len = 0;
-            int i = 0;
+            int curr_len = 0;
             int last_len_cnt = 0;
             while (true)
             {
@@ -168,10 +168,10 @@ namespace MyLib2018
                 {
                     do
                     {
-                        last_len = i;
-                        i = sp.BytesToRead;
+                        last_len = curr_len;
+                        curr_len = sp.BytesToRead;
                         System.Threading.Thread.Sleep(delayMs);
-                        if (last_len == i)
+                        if (last_len == curr_len)
                         {
                             last_len_cnt++;
                         } else {
