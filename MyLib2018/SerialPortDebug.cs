@@ -21,9 +21,9 @@ namespace MyLib2018
         {
         }
 
-        public SerialPortDebug(string portName, int portBaud, int dataBit, System.IO.Ports.StopBits stopBit, System.IO.Ports.Parity parity)
+        public SerialPortDebug(string portName, int portBaund, int dataBit, System.IO.Ports.StopBits stopBit, System.IO.Ports.Parity parity)
         {
-            SetSerialPortParam(portName, portBaud, dataBit, stopBit, parity);
+            SetSerialPortParam(portName, portBaund, dataBit, stopBit, parity);
         }
 
         //析构
