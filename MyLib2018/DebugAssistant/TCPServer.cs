@@ -209,7 +209,15 @@ namespace MyLib2018.DebugAssistant
         private void ClientReceiveBufThread(Object obj)
         {
             Socket client = obj as Socket;
-            string[] strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
+            string[] strIpAndPort;
+            try
+            {
+                strIpAndPort = client.RemoteEndPoint.ToString().Split(':');
+            }
+            catch
+            {
+                return;   // 线程开始前本连接已被同一地址的新客户端替换（或服务器已关闭）
+            }
             while (RunFlag)
             {
                 try
@@ -219,6 +227,9 @@ namespace MyLib2018.DebugAssistant
                     // 当从客户端发来的数据为零（或连接出错）时，删除该客户端
                     if (recSize <= 0)
                     {
+                        // 服务器关闭（Stop），或本连接已被同一地址的新客户端替换时，不动集合
+                        if (!RunFlag || !dicClient.TryGetValue(strIpAndPort[0], out Socket kept) || kept != client)
+                            return;
                         RemoveClient(strIpAndPort[0]);
                         RemoveIp2ComboBox(strIpAndPort[0]);
                         RemoveClientThread(strIpAndPort[0]);

@@ -76,18 +76,24 @@ namespace MyLib2018.Tests
                 rude.Client.Close();
             }
             Stand.Until(() => listed.Count(s => s == "-127.0.0.1") == 2);
-            using (var first = new System.Net.Sockets.TcpClient("127.0.0.1", port))
-            using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", port))   // 同一地址重连：替换上一个
-                Stand.Until(() => listed.Count(s => s == "127.0.0.1") == 4);
-
             var errors = new ConcurrentQueue<object>();
             UnhandledExceptionEventHandler onError = (o, e) => errors.Enqueue(e.ExceptionObject);
             AppDomain.CurrentDomain.UnhandledException += onError;
             Thread accept = server.AcceptThread;
-            da.Stop(0);
+            using (var first = new System.Net.Sockets.TcpClient("127.0.0.1", port))
+            using (var second = new System.Net.Sockets.TcpClient("127.0.0.1", port))   // 同一地址重连：替换上一个
+            {
+                int local = ((IPEndPoint)second.Client.LocalEndPoint).Port;
+                second.GetStream().Write(Encoding.ASCII.GetBytes("again"), 0, 5);
+                Stand.Until(() => shown.Contains("127.0.0.1:" + local + " again"));
+                Stand.Until(() => listed.Count(s => s == "127.0.0.1") == 4);
+                da.TcpIp.SendData("127.0.0.1", local, Encoding.ASCII.GetBytes("OK"));
+                Assert.Equal("OK", Read(second.GetStream(), 2));
+                da.Stop(0);   // 客户端仍连接时关闭
+            }
             accept.Join(5000);
             AppDomain.CurrentDomain.UnhandledException -= onError;
-            Assert.Empty(errors);   // 关闭时 Accept 的异常不出线程
+            Assert.Empty(errors);   // 关闭时 Accept 和被替换客户端的异常不出线程
             var again = new TcpListener(IPAddress.Any, port);
             again.Start();
             again.Stop();
